@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using DPek.Raconteur.Static;
+using static DPek.Raconteur.Static;
 
 public class ArcadePuzzleSwitch : PuzzleInteractable
 {

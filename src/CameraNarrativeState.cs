@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using DPek.Raconteur.RenPy.Display;
-using DPek.Raconteur.Static;
+using static DPek.Raconteur.Static;
 
 /// <summary>
 /// Focus state driven by dialogue: script variables pick the camera node and animation each frame.

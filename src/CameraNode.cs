@@ -1,6 +1,6 @@
 using UnityEngine;
 using DPek.Raconteur.RenPy.Display;
-using DPek.Raconteur.Static;
+using static DPek.Raconteur.Static;
 
 
 /// <summary>

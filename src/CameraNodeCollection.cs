@@ -1,5 +1,5 @@
 using UnityEngine;
-using DPek.Raconteur.Static;
+using static DPek.Raconteur.Static;
 
 /// <summary>
 /// Looks up camera nodes among its children by object name.

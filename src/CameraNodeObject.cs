@@ -1,5 +1,5 @@
 using UnityEngine;
-using DPek.Raconteur.Static;
+using static DPek.Raconteur.Static;
 
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using DPek.Raconteur;
 using DPek.Raconteur.RenPy.Script;
 using DPek.Raconteur.RenPy.Display;
-using DPek.Miscellaneous.Script;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -63,7 +63,7 @@ public class SubtitleRenPyView : MonoBehaviour
         {
             // A say statement is recorded and the script moves on straight away, so the text stays
             // on screen only until a later say or the end of the dialog.
-            case RenPyStatementType.say:
+            case RenPyStatementType.Say:
                 RenPySay say = m_display.GetCurrentStatement() as RenPySay;
                 m_currentSpeaker = m_display.GetSpeaker(say);
                 m_lastSayStatement = m_display.GetCurrentStatement() as RenPySay;
@@ -72,7 +72,7 @@ public class SubtitleRenPyView : MonoBehaviour
 
             // The pause is not advanced here; Update starts the coroutine every frame, and the
             // waiting flag lets only the first one count.
-            case RenPyStatementType.pause:
+            case RenPyStatementType.Pause:
                 RenPyPause pause = m_display.GetCurrentStatement() as RenPyPause;
                 StartCoroutine(WaitNextStatement(pause.WaitTime));
                 break;
