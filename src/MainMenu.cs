@@ -301,7 +301,7 @@ public class MainMenu : MonoBehaviour {
 		// Exact black before OnFinish leaves the scene.
 		m_guiColor = Color.black;
 
-        OnFinish.Method.Invoke(this, null);
+        OnFinish.DynamicInvoke();
     }
 	
 	
@@ -388,6 +388,9 @@ public class MainMenu : MonoBehaviour {
 		// The label is rebuilt from the current setting, so the box reflects each toggle.
 		string opt = "Invert Mouse " + (SettingsManager.Inverted ? checkedBox : defaultBox);
         AddOption(opt, new AnonymousDelegate(OnInvertToggled));
+
+		opt = "Dyslexic Font " + (SettingsManager.Dyslexic ? checkedBox : defaultBox);
+        AddOption(opt, new AnonymousDelegate(OnDyslexicToggled));
 		
 		
         // Toggles pass true to keep the cursor where it is. Entering the menu moves it to the top

@@ -41,6 +41,7 @@ namespace UnityEngine
         internal static int s_pendingLevel = -1;
         internal static AsyncOperation s_pendingAsync;
         internal static int s_loadedLevel = -1;
+        static bool s_loading;
 
         /// <summary>Exceptions thrown by the game's messages and coroutines, as Unity logs them.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -74,6 +75,8 @@ namespace UnityEngine
             s_fixedAccumulator = 0;
             s_pendingLevel = s_loadedLevel = -1;
             s_pendingAsync = null;
+            s_loading = false;
+            Physics.ResetContacts();
             Time.Reset();
             Input.Reset();
             PlayerPrefs.DeleteAll();
@@ -153,6 +156,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            if (s_loading) return;
             if (c is MonoBehaviour) Wake((MonoBehaviour)c);
             else c.OnAdded();
         }
@@ -171,7 +175,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject root, bool nowActive)
         {
-            if (!root.m_inScene) return;
+            if (!root.m_inScene || s_loading) return;
             foreach (GameObject go in Tree(root).ToList())
             {
                 if (go.activeInHierarchy != nowActive) continue;
@@ -360,7 +364,26 @@ namespace UnityEngine
             foreach (GameObject go in SceneObjects())
                 if (go.transform.parent == null && !go.m_keepOnLoad) go.DestroyNow();
             s_loadedLevel = index;
-            s_scenes[index].Value();
+            // As in Unity, every object of the scene exists, with its fields set, before the
+            // first Awake.
+            s_loading = true;
+            try
+            {
+                s_scenes[index].Value();
+            }
+            finally
+            {
+                s_loading = false;
+            }
+            foreach (GameObject go in SceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.m_components.ToArray())
+                {
+                    if (!(c is MonoBehaviour)) c.OnAdded();
+                    else if (!((MonoBehaviour)c).m_awoken && !c.m_destroyed) Wake((MonoBehaviour)c);
+                }
+            }
             SendAll("OnLevelWasLoaded", false);
         }
     }

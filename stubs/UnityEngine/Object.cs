@@ -114,6 +114,7 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         internal bool m_inScene;
         internal bool m_keepOnLoad;
+        internal bool m_destroying;
 
         public string tag = "Untagged";
         public int layer;
@@ -256,7 +257,8 @@ namespace UnityEngine
 
         internal override void DestroyNow()
         {
-            if (m_destroyed) return;
+            if (m_destroyed || m_destroying) return;
+            m_destroying = true;
             foreach (Transform child in transform.m_children.ToArray()) child.gameObject.DestroyNow();
             foreach (Component c in m_components.ToArray()) c.DestroyNow();
             m_destroyed = true;
@@ -378,7 +380,7 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_destroyed) return;
-            if (this is Transform && !m_gameObject.m_destroyed) { m_gameObject.DestroyNow(); return; }
+            if (this is Transform && !m_gameObject.m_destroying) { m_gameObject.DestroyNow(); return; }
             if (this is MonoBehaviour && m_gameObject.activeInHierarchy)
             {
                 var mb = (MonoBehaviour)this;
@@ -386,7 +388,7 @@ namespace UnityEngine
                 if (mb.m_awoken) Engine.Send(mb, "OnDestroy");
             }
             m_destroyed = true;
-            m_gameObject.m_components.Remove(this);
+            if (!m_gameObject.m_destroying) m_gameObject.m_components.Remove(this);
             Engine.ComponentRemoved(this);
         }
     }

@@ -237,6 +237,8 @@ namespace UnityEngine
 
         static HashSet<Tuple<Collider, Collider>> s_contacts = new HashSet<Tuple<Collider, Collider>>();
 
+        internal static void ResetContacts() { s_contacts.Clear(); }
+
         static List<Collider> Colliders()
         {
             return Engine.SceneObjects().Where(g => g.activeInHierarchy)
