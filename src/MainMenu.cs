@@ -94,6 +94,12 @@ public class MainMenu : MonoBehaviour {
             return;
         }
 		
+        // Moving the mouse hands the selection to the pointer, which OnGUI then hover-checks.
+        if (Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0)
+        {
+            m_usingMouse = true;
+        }
+
         if (Input.GetButtonDown("Fire1"))
         {
             // Fire1 from keys or a controller always activates. A mouse click activates only when

@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_lastKeys = new HashSet<KeyCode>();
         static string[] s_joysticks = new string[0];
+        static Vector3 s_lastMouse;
 
         public static Vector3 mousePosition { get; set; }
 
@@ -39,7 +40,7 @@ namespace UnityEngine
             s_keys.Clear();
             s_lastKeys.Clear();
             s_joysticks = new string[0];
-            mousePosition = Vector3.zero;
+            mousePosition = s_lastMouse = Vector3.zero;
         }
 
         internal static void EndFrame()
@@ -50,12 +51,17 @@ namespace UnityEngine
             if (s_keys.Contains(KeyCode.Mouse0)) s_lastButtons.Add("Fire1");
             s_lastKeys.Clear();
             foreach (KeyCode k in s_keys) s_lastKeys.Add(k);
+            s_lastMouse = mousePosition;
         }
 
         public static float GetAxisRaw(string name)
         {
             float v;
             if (s_axes.TryGetValue(name, out v) && v != 0) return v;
+            // The mouse axes are the pointer's movement since the last frame, at Unity's
+            // default sensitivity of 0.1.
+            if (name == "Mouse X") return (mousePosition.x - s_lastMouse.x) * 0.1f;
+            if (name == "Mouse Y") return (mousePosition.y - s_lastMouse.y) * 0.1f;
             return IsHeld(name) ? 1 : 0;
         }
 

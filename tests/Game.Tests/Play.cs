@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DPek.Raconteur;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the game as the example does: the scenes built from the game's components,
+/// frames at 60 a second with input held.</summary>
+static class Play
+{
+    public const float Frame = 1f / 60f;
+
+    /// <summary>A fresh run with the example's scenes: the named one is loaded and has run its
+    /// first frame.</summary>
+    public static void Start(string scene)
+    {
+        Engine.Reset();
+        Static.Vars.Clear();
+        Static.DebugMode = false;
+        Screen.width = 1920;
+        Screen.height = 1080;
+        Scenes.AddAll();
+        Application.LoadLevel(scene);
+        Engine.Step(Frame);
+        Engine.Step(Frame);
+    }
+
+    /// <summary>Steps frames with the input that hold sets, then lets it go.</summary>
+    public static void Frames(int count, Action hold = null, Action release = null)
+    {
+        if (hold != null) hold();
+        for (int i = 0; i < count; i++) Engine.Step(Frame);
+        if (release != null) release();
+        Assert.Empty(Engine.Errors);
+    }
+
+    public static void Press(string button)
+    {
+        Frames(1, () => Input.SetButton(button, true), () => Input.SetButton(button, false));
+        Frames(1);
+    }
+
+    public static void Push(string axis, float value)
+    {
+        Frames(1, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
+        Frames(1);
+    }
+
+    public static List<Engine.Drawing> Labels { get { return Engine.Drawn.Where(d => d.Text != null).ToList(); } }
+
+    public static List<string> Texts { get { return Labels.Select(l => l.Text).ToList(); } }
+
+    public static int Count(string objectName) { return UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == objectName); }
+}
