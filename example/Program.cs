@@ -9,7 +9,8 @@ using UnityEngine;
 /// at 60 a second on typed input. Each line names what is held, then "xN" for N frames (1 if
 /// left out): an axis as Name=value ("Camera_X=0.5" for "Camera X"), a button by name (Fire1,
 /// Sprint), key:Z, mouse0 or mouse1, mouse@x,y to move the pointer. An empty line holds nothing for a
-/// frame. Every text that the GUI draws is printed when the drawn texts change.
+/// frame. The texts that the GUI draws are printed whenever they change (a text that is not opaque
+/// is marked dim; a transparent one is left out).
 /// </summary>
 public static class Program
 {
@@ -44,7 +45,7 @@ public static class Program
                     level = Application.loadedLevel;
                     Console.WriteLine("== " + Application.loadedLevelName);
                 }
-                string drawn = string.Join(" | ", Engine.Drawn.Where(d => d.Text != null).Select(Describe));
+                string drawn = string.Join(" | ", Engine.Drawn.Where(d => d.Text != null && d.Color.a > 0.001f).Select(Describe));
                 if (drawn != last)
                 {
                     Console.WriteLine("[" + Time.frameCount + "] " + drawn);
@@ -57,7 +58,7 @@ public static class Program
 
     static string Describe(Engine.Drawing label)
     {
-        return label.Color.a < 0.999f ? label.Text + " (alpha " + label.Color.a.ToString("0.##", CultureInfo.InvariantCulture) + ")" : label.Text;
+        return label.Color.a < 0.999f ? label.Text + " (dim)" : label.Text;
     }
 
     /// <summary>Holds one input; the returned action lets it go.</summary>
