@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DPek.Raconteur;
+using DPek.Raconteur.RenPy.Display;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,24 @@ static class Play
     {
         Frames(1, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
         Frames(1);
+    }
+
+    /// <summary>An object added to the running scene with its fields set before its Awake, as a
+    /// scene file would have it.</summary>
+    public static GameObject Build(string name, Action<GameObject> setup)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        setup(go);
+        go.SetActive(true);
+        return go;
+    }
+
+    public static RenPyController Script(GameObject go, string title, string script)
+    {
+        RenPyController controller = go.AddComponent<RenPyController>();
+        controller.m_script = new TextAsset(script) { name = title };
+        return controller;
     }
 
     public static List<Engine.Drawing> Labels { get { return Engine.Drawn.Where(d => d.Text != null).ToList(); } }
