@@ -85,7 +85,7 @@ g ""The ledge.""
         Play.Frames(2);
         Play.Press("Fire1");
         Play.Frames(1);
-        Assert.Equal(new Vector3(5, 3, 3), Camera.main.transform.position);
+        Assert.Equal(new Vector3(5, 3, 3), Player.CameraController.transform.position);
         Assert.Equal(new[] { "play:Point" }, guide.m_animator.Calls);
         Assert.Equal(Screen.width / 2, guide.m_view.m_drawRect.width);
     }

@@ -39,7 +39,7 @@ public class SettingsTests
     public void InvertFlipsThePitch()
     {
         Play.Start("Chapter001");
-        Transform camera = Camera.main.transform;
+        Transform camera = Object.FindObjectOfType<CameraController>().transform;
         Play.Frames(1, () => Input.SetAxis("Camera Y", 1), () => Input.SetAxis("Camera Y", 0));
         Assert.Equal(357, camera.localEulerAngles.x, 2);
 

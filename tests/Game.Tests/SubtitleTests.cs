@@ -11,7 +11,7 @@ public class SubtitleTests
     public void SubtitlesShowEachLineInItsSpeakersColourAndWaitOnPauses()
     {
         Play.Start("Chapter001");
-        Interact interact = Camera.main.GetComponent<Interact>();
+        Interact interact = Player.CameraController.GetComponent<Interact>();
         interact.enabled = false;
         RenPyController display = null;
         Play.Build("Subtitles", go =>
