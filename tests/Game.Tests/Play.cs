@@ -68,6 +68,23 @@ static class Play
         return controller;
     }
 
+    /// <summary>A box on the Interact layer with an outlined material, for the camera's Interact
+    /// to look at.</summary>
+    public static T Usable<T>(string name, Vector3 position, Action<T> setup = null) where T : Component
+    {
+        T usable = null;
+        Build(name, go =>
+        {
+            go.layer = LayerMask.NameToLayer("Interact");
+            go.transform.position = position;
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<MeshRenderer>().sharedMaterial = Scenes.Material(name);
+            usable = go.AddComponent<T>();
+            if (setup != null) setup(usable);
+        });
+        return usable;
+    }
+
     public static List<Engine.Drawing> Labels { get { return Engine.Drawn.Where(d => d.Text != null).ToList(); } }
 
     public static List<string> Texts { get { return Labels.Select(l => l.Text).ToList(); } }
