@@ -316,10 +316,15 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>To the collider's object and, where a parent's rigidbody holds the collider,
+        /// to the rigidbody's object too.</summary>
         static void Send(Collider to, string message, object arg)
         {
             if (!to || !to.gameObject.activeInHierarchy) return;
-            foreach (MonoBehaviour mb in to.gameObject.m_components.OfType<MonoBehaviour>().ToArray())
+            Rigidbody body = to.attachedRigidbody;
+            var receivers = to.gameObject.m_components.OfType<MonoBehaviour>().ToList();
+            if (body != null && body.gameObject != to.gameObject) receivers.AddRange(body.gameObject.m_components.OfType<MonoBehaviour>());
+            foreach (MonoBehaviour mb in receivers)
                 if (mb.m_awoken && !mb.m_destroyed) Engine.Send(mb, message, arg);
         }
     }
