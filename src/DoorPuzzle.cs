@@ -20,12 +20,14 @@ public class DoorPuzzle : Interactable {
 	private bool m_inPlace;
 
 	private Vector3[] Positions = new Vector3[2];
+	private Etch m_etch;
 
 
 	private void Update() {
 		if( interacting ) {
-			// First, we see if the player's already in position
-			if( !m_inPlace ) {
+			// First, we see if the player's already in position; once solved there is no next
+			// stand point, and Draw lets the player go.
+			if( !m_inPlace && !solved ) {
 				// Only x and z are compared, so a height difference never keeps the player from
 				// counting as in place.
 				if( playerController.transform.position.x != etchPuzzle[currentEtchPuzzle].positionToStand.transform.position.x ||
@@ -60,7 +62,9 @@ public class DoorPuzzle : Interactable {
 		}
 
 		// Drawing Mode
+		m_etch.Laser();
 		if( Input.GetMouseButtonUp( 0 ) ) {
+			Positions = m_etch.StopAndStartPoints();
 			// The stroke may be drawn in either direction. Both endpoints must fall within
 			// accuracy of start and end, in either pairing.
 			if( Vector3.Distance( etchPuzzle[currentEtchPuzzle].start.transform.position, Positions[0] ) <= etchPuzzle[currentEtchPuzzle].accuracy &&
@@ -113,6 +117,7 @@ public class DoorPuzzle : Interactable {
 	private void UtilSetup() {
 		// Setting up all of our utility variables.
 		m_TimeUtil = Time.time;
+		m_etch = m_etch ?? FindObjectOfType<Etch>();
 
 		// Y is zeroed on both points so m_Distance is horizontal only, matching the x/z check in
 		// Update.
