@@ -4,8 +4,6 @@ using Xunit;
 
 public class BobbingTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     [Fact]
     public void HeadAndHandBobWhileMovingAndRestOtherwise()
     {
@@ -26,14 +24,14 @@ public class BobbingTests
         Assert.NotEqual(new Vector3(0.3f, -0.2f, 0), hand.transform.localPosition);
         Assert.True(hand.transform.localPosition.y >= -0.2f);
 
-        Player.Locked = true;
+        Play.Player.Locked = true;
         Vector3 lockedHand = hand.transform.localPosition;
         float lockedHead = head.localPosition.y;
         Play.Frames(10, null, () => Input.SetAxis("Vertical", 0));
         Assert.Equal(lockedHand, hand.transform.localPosition);
         Assert.Equal(lockedHead, head.localPosition.y);
 
-        Player.Locked = false;
+        Play.Player.Locked = false;
         Play.Frames(1);
         Assert.Equal(0, head.localPosition.y);
     }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class CollectTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     [Fact]
     public void APickupSetsItsVariableAndVanishes()
     {
@@ -48,16 +46,16 @@ public class CollectTests
         Play.Frames(1);
         Assert.True(items[2].GetComponent<Collider>().enabled);
 
-        items[0].Interact(Player);
-        items[1].Interact(Player);
+        items[0].Interact(Play.Player);
+        items[1].Interact(Play.Player);
         Static.Vars["luddite2"] = "off";
-        shrine.Interact(Player);
+        shrine.Interact(Play.Player);
         Assert.True(shrine.gameObject.activeSelf);
         Assert.Equal("", shrine.GetHoverText());
 
         Static.Vars["luddite2"] = "on";
         Assert.Equal("Offer item to shrine", shrine.GetHoverText());
-        shrine.Interact(Player);
+        shrine.Interact(Play.Player);
         Assert.Equal("True", Static.Vars["luddite_item_offered"]);
         Assert.Equal("on", Static.Vars["luddite3"]);
         Assert.Equal("False", Static.Vars["temple_item_ancient"]);

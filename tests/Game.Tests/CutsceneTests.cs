@@ -5,11 +5,9 @@ using Xunit;
 
 public class CutsceneTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static float Aim(Vector3 target)
     {
-        Transform camera = Player.CameraController.transform;
+        Transform camera = Play.Player.CameraController.transform;
         return Quaternion.Angle(camera.rotation, Quaternion.LookRotation(target - camera.position));
     }
 
@@ -32,7 +30,7 @@ public class CutsceneTests
             go.AddComponent<BoxCollider>().isTrigger = true;
             TriggerCutScene cut = go.AddComponent<TriggerCutScene>();
             cut.m_view = View(go, "\"Look.\"\npause 2\n$ cue_a = True\npause 2\n$ cue_b = True\npause 1\n");
-            cut.m_player = Player;
+            cut.m_player = Play.Player;
             cut.m_focusSpeed = 5;
             cut.m_startingFocus = new GameObject("Start");
             cut.m_startingFocus.transform.position = marks[0];
@@ -40,15 +38,15 @@ public class CutsceneTests
             cut.m_transitionSpeeds = new[] { 5f, 5f };
             cut.m_transitionFocuses = marks.Skip(1).Select(m => { var g = new GameObject("Focus"); g.transform.position = m; return g; }).ToArray();
         });
-        Player.transform.position = new Vector3(0, 0, 10);
+        Play.Player.transform.position = new Vector3(0, 0, 10);
         Play.Frames(90);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Assert.True(bars.BarsOn);
         Assert.True(Aim(marks[0]) < 2);
         Play.Frames(120);
         Assert.True(Aim(marks[1]) < 2);
         Play.Frames(120);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Assert.False(bars.BarsOn);
     }
 
@@ -64,7 +62,7 @@ public class CutsceneTests
             cut.m_view = View(go, "$ opening_camera = \"High\"\n\"Long ago.\"\npause 1\n");
             cut.m_view.m_autoStart = true;
             cut.startDelay = 0.5f;
-            cut.m_camera = Player.CameraController;
+            cut.m_camera = Play.Player.CameraController;
             var high = new GameObject("High");
             high.transform.parent = go.transform;
             high.transform.position = new Vector3(0, 10, 0);
@@ -77,10 +75,10 @@ public class CutsceneTests
             cut.finishDelay = 0.5f;
         });
         Play.Frames(20);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Assert.False(cut.m_view.m_display.Running);
         Play.Frames(20);
-        Assert.Equal(new Vector3(0, 10, 0), Player.CameraController.transform.position);
+        Assert.Equal(new Vector3(0, 10, 0), Play.Player.CameraController.transform.position);
         Play.Frames(60);
         Assert.Contains("CHAPTER ONE", Play.Texts);
         Assert.Equal("Chapter001", Application.loadedLevelName);
@@ -119,18 +117,18 @@ public class CutsceneTests
             collapse.panicSound = Scenes.Clip("Panic", 3);
             collapse.breakNoise = Scenes.Clip("Crack", 3);
         });
-        Player.transform.position = new Vector3(0, 0, 20);
+        Play.Player.transform.position = new Vector3(0, 0, 20);
         Play.Frames(3);
         Assert.False(floor.activeSelf);
         Assert.True(blocker.activeSelf);
         Assert.False(plank.GetComponent<BridgePiece>());
         Assert.True(plank.GetComponent<Rigidbody>().useGravity);
         Assert.Equal("Panic", collapse.GetComponent<AudioSource>().clip.name);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Play.Frames(60);
 
         Assert.True(plank.transform.position.y < -2);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Assert.False(floor2.activeSelf);
         Assert.Equal("Crack", collapse.GetComponent<AudioSource>().clip.name);
         Play.Frames(60);

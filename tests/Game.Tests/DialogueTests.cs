@@ -7,8 +7,6 @@ using Xunit;
 
 public class DialogueTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static Engine.Drawing Label(string text) { return Play.Labels.Single(l => l.Text == text); }
 
     [Fact]
@@ -21,9 +19,9 @@ public class DialogueTests
         Assert.Contains("Talk to Guide", Play.Texts);
 
         Play.Press("Fire1");
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         // The narrative camera lowers the right glove; first person raises it again.
-        Assert.True(Player.GloveController.HideRight);
+        Assert.True(Play.Player.GloveController.HideRight);
         Assert.True(GameObject.Find("Guide").GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == "GuideTheme"));
         Assert.Contains("You made it through the gate.", Play.Texts);
 
@@ -45,8 +43,8 @@ public class DialogueTests
 
         Play.Press("Fire1");
         Play.Frames(1);
-        Assert.False(Player.Locked);
-        Assert.False(Player.GloveController.HideRight);
+        Assert.False(Play.Player.Locked);
+        Assert.False(Play.Player.GloveController.HideRight);
         Assert.Equal("True", Static.Vars["guide_talked"]);
         // Each line finishes its second of fading in, then fades out for a second and goes.
         Play.Frames(150);
@@ -81,11 +79,11 @@ g ""The ledge.""
         guide.m_cameraNodes = nodes.GetComponent<CameraNodeCollection>();
         Play.Frames(1);
 
-        guide.Interact(Player);
+        guide.Interact(Play.Player);
         Play.Frames(2);
         Play.Press("Fire1");
         Play.Frames(1);
-        Assert.Equal(new Vector3(5, 3, 3), Player.CameraController.transform.position);
+        Assert.Equal(new Vector3(5, 3, 3), Play.Player.CameraController.transform.position);
         Assert.Equal(new[] { "play:Point" }, guide.m_animator.Calls);
         Assert.Equal(Screen.width / 2, guide.m_view.m_drawRect.width);
     }

@@ -3,8 +3,6 @@ using Xunit;
 
 public class EtchTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static Vector3 OnEtch(float x, float y)
     {
         RaycastHit hit;
@@ -71,9 +69,9 @@ public class EtchTests
         DoorPuzzle door = Play.Usable<DoorPuzzle>("Door", new Vector3(0, 0.5f, 2), d => { d.hoverText = "Etch the door"; d.etchPuzzle = etches; });
         Play.Frames(2);
         Play.Press("Fire1");
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Play.Frames(60);
-        Assert.Equal(new Vector3(0, 0, -1), Player.transform.position);
+        Assert.Equal(new Vector3(0, 0, -1), Play.Player.transform.position);
 
         marks[0].transform.position = OnEtch(860, 540);
         marks[1].transform.position = OnEtch(1060, 540);
@@ -91,17 +89,17 @@ public class EtchTests
 
         // Right click leaves; using the door again carries on.
         Play.Frames(1, () => Input.SetMouseButton(1, true), () => Input.SetMouseButton(1, false));
-        Assert.False(Player.Locked);
-        door.Interact(Player);
+        Assert.False(Play.Player.Locked);
+        door.Interact(Play.Player);
 
         Stroke(new Vector2(1060, 540), new Vector2(860, 540));
         Play.Frames(70);
-        Assert.Equal(new Vector3(0, 0, -2), Player.transform.position);
+        Assert.Equal(new Vector3(0, 0, -2), Play.Player.transform.position);
         Stroke(new Vector2(960, 440), new Vector2(960, 640));
         Play.Frames(2);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Assert.Equal("Etch the door", door.GetHoverText());
-        door.Interact(Player);
-        Assert.False(Player.Locked);
+        door.Interact(Play.Player);
+        Assert.False(Play.Player.Locked);
     }
 }

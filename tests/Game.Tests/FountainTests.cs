@@ -5,8 +5,6 @@ using Xunit;
 
 public class FountainTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     [Fact]
     public void FourSocketedKeysOpenTheDoorAndFewerSpark()
     {
@@ -67,7 +65,7 @@ public class FountainTests
         Assert.Equal(new[] { "Fizzle" }, fountain.GetComponent<AudioSource>().Played.Select(p => p.Key.name));
 
         // A dropped key goes back to its place after its reset time.
-        keys[1].Interact(Player, null);
+        keys[1].Interact(Play.Player, null);
         Play.Frames(40);
         Play.Press("Fire1");
         Assert.NotEqual(keys[1].respawn.transform.position, keys[1].transform.position);
@@ -75,28 +73,28 @@ public class FountainTests
         Assert.True(Vector3.Distance(keys[1].respawn.transform.position, keys[1].transform.position) < 0.1f);
 
         // A key carried past a hole of another shape stays; into its own it sockets.
-        keys[0].Interact(Player, null);
-        Player.transform.position = new Vector3(13, 0, 4.4f);
+        keys[0].Interact(Play.Player, null);
+        Play.Player.transform.position = new Vector3(13, 0, 4.4f);
         Play.Frames(40);
         Assert.True(keys[0]);
         // Walked, not jumped: a key pulled 1.3 from the hand drops.
         for (int i = 0; i < 30 && keys[0]; i++)
         {
-            Player.transform.position -= new Vector3(0.1f, 0, 0);
+            Play.Player.transform.position -= new Vector3(0.1f, 0, 0);
             Play.Frames(1);
         }
         Assert.False(keys[0]);
         Assert.True(holes[0].GetComponent<MeshRenderer>().enabled);
 
         for (int i = 1; i < 4; i++) keys[i].transform.position = holes[i].transform.position;
-        Player.transform.position = Vector3.zero;
+        Play.Player.transform.position = Vector3.zero;
         Play.Frames(60);
         Play.Press("Fire1");
         Assert.Equal("Rush", fountain.GetComponent<AudioSource>().Played.Last().Key.name);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Play.Frames(125);
         Assert.True(door.enabled);
         Play.Frames(35);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
     }
 }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class GlyphTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static void Drag(Vector2 from, Vector2 to)
     {
         Play.Frames(1, () => { Input.mousePosition = from; Input.SetMouseButton(0, true); });
@@ -36,13 +34,13 @@ public class GlyphTests
         Assert.Empty(GameObject.FindGameObjectsWithTag("target"));
 
         // Inside the glyph's trigger a drag leaves a segment from press to release.
-        Player.transform.position = new Vector3(0, 0, -10);
+        Play.Player.transform.position = new Vector3(0, 0, -10);
         Play.Frames(2);
         Assert.True(trace.enabled);
-        Player.transform.position = Vector3.zero;
+        Play.Player.transform.position = Vector3.zero;
         Play.Frames(2);
         Assert.False(trace.enabled);
-        Player.transform.position = new Vector3(0, 0, -10);
+        Play.Player.transform.position = new Vector3(0, 0, -10);
         Play.Frames(2);
         Drag(new Vector2(960, 540), new Vector2(960, 740));
         Assert.Single(GameObject.FindGameObjectsWithTag("target"));
@@ -65,15 +63,15 @@ public class GlyphTests
         Assert.Equal(2, line.positionCount);
         Assert.Equal(b.point.z, line.GetPosition(1).z, 2);
 
-        for (int i = 0; i < 10; i++) glyphs.Interact(Player);
+        for (int i = 0; i < 10; i++) glyphs.Interact(Play.Player);
         Play.Frames(1);
         Assert.True(trace.enabled);
-        glyphs.Interact(Player);
+        glyphs.Interact(Play.Player);
         Play.Frames(1);
         Assert.False(trace.enabled);
 
         InteractableTabletPuzzle tablet = Play.Usable<InteractableTabletPuzzle>("Tablet", new Vector3(5, 0, 5));
-        tablet.Interact(Player);
-        Assert.True(Player.Locked);
+        tablet.Interact(Play.Player);
+        Assert.True(Play.Player.Locked);
     }
 }

@@ -5,8 +5,6 @@ using Xunit;
 
 public class InspectTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     [Fact]
     public void AnArtifactFloatsToTheHandJoinsTheInventoryOnceAndDrops()
     {

@@ -5,8 +5,6 @@ using Xunit;
 
 public class InteractTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static float Outline(Component c) { return c.GetComponent<Renderer>().material.GetColor("_OutlineColor").a; }
 
     [Fact]
@@ -37,11 +35,11 @@ public class InteractTests
         crank.raycastDistance = 3.75f;
 
         // Locked, nothing is hovered or used.
-        Player.Locked = true;
+        Play.Player.Locked = true;
         Play.Press("Fire1");
         Assert.Empty(Play.Texts);
         Assert.False(lever.enabled);
-        Player.Locked = false;
+        Play.Player.Locked = false;
         Play.Press("Fire1");
         Assert.True(lever.enabled);
         Assert.DoesNotContain("Turn the crank", Play.Texts);

@@ -5,8 +5,6 @@ using Xunit;
 
 public class IntroTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static void Seconds(float seconds) { Play.Frames((int)(seconds * 60)); }
 
     /// <summary>How opaque the full-screen cover drawn last is.</summary>
@@ -27,18 +25,18 @@ public class IntroTests
     public void TheIntrosFadeInFromBlackClearTheBlurAndDropTheTitle()
     {
         Play.Start("Chapter001");
-        Player.Locked = true;
+        Play.Player.Locked = true;
         TutorialIntroScript intro = null;
-        BlurEffect blur = Player.CameraController.gameObject.AddComponent<BlurEffect>();
+        BlurEffect blur = Play.Player.CameraController.gameObject.AddComponent<BlurEffect>();
         Play.Build("Intro", go =>
         {
             intro = go.AddComponent<TutorialIntroScript>();
             intro.m_blur = blur;
             intro.m_music = Scenes.Clip("Dawn", 60);
             intro.m_titleDrop = Title(go, "The Gate");
-            intro.playerController = Player;
+            intro.playerController = Play.Player;
         });
-        Assert.Equal(PlayerController.SpeedMode.INJURED, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.INJURED, Play.Player.TargetSpeedMode);
         Seconds(4.5f);
         Assert.Equal(1, Cover());
         Assert.True(intro.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == "Dawn"));
@@ -58,14 +56,14 @@ public class IntroTests
     public void ChapterTwoStartsItsDialoguesAndFreesThePlayerAfterTheFirst()
     {
         Play.Start("Chapter001");
-        Player.Locked = true;
+        Play.Player.Locked = true;
         Chapter02IntroScript intro = null;
         Play.Build("Intro", go =>
         {
             intro = go.AddComponent<Chapter02IntroScript>();
             intro.m_blur = go.AddComponent<BlurEffect>();
             intro.m_music = Scenes.Clip("Ruins", 60);
-            intro.playerController = Player;
+            intro.playerController = Play.Player;
             intro.m_controller = Play.Script(go, "Wake", "\"Where are we?\"\npause 2\n");
             go.AddComponent<SubtitleRenPyView>().m_display = intro.m_controller;
             intro.m_lastController = Play.Script(new GameObject("Later"), "Later", "\"Keep going.\"");
@@ -77,9 +75,9 @@ public class IntroTests
         Assert.Contains("Where are we?", Play.Texts);
         Seconds(10);
         Assert.False(intro.m_blur.enabled);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Seconds(6);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Assert.False(intro.m_lastController.Running);
         Seconds(3);
         Assert.True(intro.m_lastController.Running);
@@ -96,7 +94,7 @@ public class IntroTests
             go.AddComponent<BoxCollider>().isTrigger = true;
             Play.Script(go, "Bridgehead", "\"So it begins.\"");
             drop = go.AddComponent<MainTitleDrop>();
-            drop.m_player = Player;
+            drop.m_player = Play.Player;
             drop.m_music = Scenes.Clip("Theme", 60);
             drop.m_titleDrop = Title(go, "Asunder");
         });
@@ -104,18 +102,18 @@ public class IntroTests
         {
             go.AddComponent<BoxCollider>().isTrigger = true;
             outro = go.AddComponent<TutorialOutroScript>();
-            outro.m_player = Player;
+            outro.m_player = Play.Player;
             outro.m_music = Scenes.Clip("Farewell", 60);
         });
         Play.Frames(3);
-        Assert.Equal(PlayerController.SpeedMode.SLOW, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.SLOW, Play.Player.TargetSpeedMode);
         Assert.True(drop.GetComponent<RenPyController>().Running);
         Assert.False(drop.GetComponent<Collider>().enabled);
         Seconds(1.6f);
         Assert.Contains("ASUNDER", Play.Texts);
         Seconds(3);
         AudioSource theme = drop.GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == "Theme");
-        Assert.Equal(PlayerController.SpeedMode.INJURED, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.INJURED, Play.Player.TargetSpeedMode);
         Assert.InRange(theme.volume, 0.1f, 0.9f);
         Assert.Equal(1, outro.GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == "Farewell").volume);
 
@@ -123,7 +121,7 @@ public class IntroTests
         Assert.DoesNotContain("Thank you for playing!", Play.Texts);
         Seconds(8);
         Assert.Contains("Thank you for playing!", Play.Texts);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Seconds(8.2f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }

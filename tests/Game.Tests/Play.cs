@@ -85,6 +85,30 @@ static class Play
         return usable;
     }
 
+    public static PlayerController Player { get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); } }
+
+    /// <summary>A trigger box in the running scene, for the player to walk into.</summary>
+    public static GameObject Zone(string name, Vector3 position, Action<GameObject> setup)
+    {
+        return Build(name, go =>
+        {
+            go.transform.position = position;
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            setup(go);
+        });
+    }
+
+    /// <summary>A cube with a material of its own, as the puzzles' pieces and marks are.</summary>
+    public static GameObject Cube(string name, Vector3 position, Transform parent = null)
+    {
+        var cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        cube.name = name;
+        cube.transform.parent = parent;
+        cube.transform.position = position;
+        cube.GetComponent<Renderer>().sharedMaterial = Scenes.Material(name);
+        return cube;
+    }
+
     public static List<Engine.Drawing> Labels { get { return Engine.Drawn.Where(d => d.Text != null).ToList(); } }
 
     public static List<string> Texts { get { return Labels.Select(l => l.Text).ToList(); } }

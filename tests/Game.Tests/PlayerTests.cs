@@ -6,9 +6,8 @@ using Xunit;
 
 public class PlayerTests
 {
-    static PlayerController Player { get { return UnityEngine.Object.FindObjectOfType<PlayerController>(); } }
-    static CameraController CameraController { get { return Player.CameraController; } }
-    static Vector3 Velocity { get { return Player.GetComponent<Rigidbody>().velocity; } }
+    static CameraController CameraController { get { return Play.Player.CameraController; } }
+    static Vector3 Velocity { get { return Play.Player.GetComponent<Rigidbody>().velocity; } }
 
     static void Hold(string axis, float value, int frames)
     {
@@ -22,7 +21,7 @@ public class PlayerTests
         Hold("Vertical", 1, 300);
         Assert.Equal(1.7f, Velocity.magnitude, 1);
         Assert.True(Velocity.z > 0 && Mathf.Abs(Velocity.x) < 0.01f);
-        Assert.True(Player.transform.position.z > 5);
+        Assert.True(Play.Player.transform.position.z > 5);
 
         // Sprint is half as fast again; friction stops the body once the keys are let go.
         Play.Frames(300, () => { Input.SetAxis("Vertical", 1); Input.SetButton("Sprint", true); }, () => { Input.SetAxis("Vertical", 0); Input.SetButton("Sprint", false); });
@@ -35,7 +34,7 @@ public class PlayerTests
         Hold("Vertical", 1, 60);
         Assert.True(Velocity.x > 1 && Mathf.Abs(Velocity.z) < 0.01f);
 
-        Player.Locked = true;
+        Play.Player.Locked = true;
         Play.Frames(30);
         Hold("Vertical", 1, 30);
         Assert.Equal(0, Velocity.magnitude, 3);
@@ -45,26 +44,26 @@ public class PlayerTests
     public void SpeedModesCapTheSpeed()
     {
         Play.Start("Chapter001");
-        Player.TargetSpeedMode = PlayerController.SpeedMode.SLOW;
+        Play.Player.TargetSpeedMode = PlayerController.SpeedMode.SLOW;
         Play.Frames(1, () => Input.SetKey(KeyCode.LeftShift, true));
-        Assert.Equal(1.5f, Player.TargetMaxSpeed);
-        Player.TargetSpeedMode = PlayerController.SpeedMode.INJURED;
+        Assert.Equal(1.5f, Play.Player.TargetMaxSpeed);
+        Play.Player.TargetSpeedMode = PlayerController.SpeedMode.INJURED;
         Play.Frames(1);
-        Assert.Equal(2.4f, Player.TargetMaxSpeed, 3);
+        Assert.Equal(2.4f, Play.Player.TargetMaxSpeed, 3);
         Static.DebugMode = true;
         Play.Frames(1, null, () => Input.SetKey(KeyCode.LeftShift, false));
-        Assert.Equal(18f, Player.TargetMaxSpeed, 3);
+        Assert.Equal(18f, Play.Player.TargetMaxSpeed, 3);
         Static.DebugMode = false;
 
         // Healing switches to running once.
-        PlayerSpeedUp speedUp = Play.Build("Healer", go => go.AddComponent<PlayerSpeedUp>().m_player = Player).GetComponent<PlayerSpeedUp>();
+        PlayerSpeedUp speedUp = Play.Build("Healer", go => go.AddComponent<PlayerSpeedUp>().m_player = Play.Player).GetComponent<PlayerSpeedUp>();
         Play.Frames(1);
-        Assert.Equal(PlayerController.SpeedMode.INJURED, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.INJURED, Play.Player.TargetSpeedMode);
         Static.Vars["player_healed"] = "True";
         Play.Frames(1);
-        Assert.Equal(PlayerController.SpeedMode.RUN, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.RUN, Play.Player.TargetSpeedMode);
         Assert.Equal("False", Static.Vars["player_healed"]);
-        Assert.Equal(3f, Player.TargetMaxSpeed);
+        Assert.Equal(3f, Play.Player.TargetMaxSpeed);
     }
 
     [Fact]
@@ -72,7 +71,7 @@ public class PlayerTests
     {
         Play.Start("Chapter001");
         Transform camera = CameraController.transform;
-        Player.transform.position = new Vector3(2, 1, 0);
+        Play.Player.transform.position = new Vector3(2, 1, 0);
         Hold("Camera Y", -1, 60);
         Assert.Equal(89, camera.localEulerAngles.x, 2);
         Hold("Camera Y", 1, 120);
@@ -82,7 +81,7 @@ public class PlayerTests
         Assert.Equal(new Vector3(2, 1.5f, 0), camera.position);
 
         // While the player is free it keeps the cursor locked; locked, Escape frees it.
-        Player.Locked = true;
+        Play.Player.Locked = true;
         Play.Frames(1, () => Input.SetKey(KeyCode.Escape, true), () => Input.SetKey(KeyCode.Escape, false));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Play.Frames(1, () => Input.SetKey(KeyCode.Z, true), () => Input.SetKey(KeyCode.Z, false));
@@ -102,7 +101,7 @@ public class PlayerTests
         Transform camera = CameraController.transform;
         var node = new CameraNode { Focus = new Vector3(10, 0.5f, 0), Move = new Vector3(0, 2, 0), FocusSpeed = 2, MoveSpeed = 2 };
         CameraController.SetState(new CameraFocusState(node));
-        Assert.True(Player.GloveController.HideRight);
+        Assert.True(Play.Player.GloveController.HideRight);
         Play.Frames(1);
         Assert.True(camera.position.y > 0.5f && camera.position.y < 1f);
         Play.Frames(300);
@@ -110,8 +109,8 @@ public class PlayerTests
         Assert.True(Quaternion.Angle(Quaternion.LookRotation(new Vector3(10, -1.5f, 0)), camera.rotation) < 0.5f);
 
         // A snapping first-person focus follows the player within the frame.
-        CameraController.SetState(new CameraFocusState(new CameraNode { Focus = Vector3.zero, Snap = true }, true, Player));
-        Player.transform.position = new Vector3(0, 0, 4);
+        CameraController.SetState(new CameraFocusState(new CameraNode { Focus = Vector3.zero, Snap = true }, true, Play.Player));
+        Play.Player.transform.position = new Vector3(0, 0, 4);
         Play.Frames(1);
         Assert.Equal(new Vector3(0, 0.5f, 4), camera.position);
         // It aims from where the frame began, so it faces the focus a frame later.

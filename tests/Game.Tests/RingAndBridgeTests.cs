@@ -5,8 +5,6 @@ using Xunit;
 
 public class RingAndBridgeTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static void Nudge(string axis, float value, int wait)
     {
         Play.Frames(2, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
@@ -24,16 +22,6 @@ public class RingAndBridgeTests
     static RenPyController[] Displays(int count)
     {
         return Enumerable.Range(0, count).Select(i => Play.Script(new GameObject("Talk" + i), "Talk" + i, "\"Line " + i + ".\"\npause 3")).ToArray();
-    }
-
-    static GameObject Piece(string name, Transform parent, Vector3 position)
-    {
-        var piece = GameObject.CreatePrimitive(PrimitiveType.Cube);
-        piece.name = name;
-        piece.transform.parent = parent;
-        piece.transform.position = position;
-        piece.GetComponent<Renderer>().sharedMaterial = Scenes.Material(name);
-        return piece;
     }
 
     /// <summary>The switch the player uses, on a child of the puzzle object.</summary>
@@ -61,9 +49,9 @@ public class RingAndBridgeTests
             go.AddComponent<AudioSource>().clip = Scenes.Clip("Crank", 2);
             go.GetComponent<AudioSource>().playOnAwake = false;
             rings = go.AddComponent<TutorialPuzzleController>();
-            rings.m_topPiece = Piece("Top", go.transform, new Vector3(0, 3, 6));
-            rings.m_middlePiece = Piece("Middle", go.transform, new Vector3(0, 2, 6));
-            rings.m_bottomPiece = Piece("Bottom", go.transform, new Vector3(0, 1, 6));
+            rings.m_topPiece = Play.Cube("Top", new Vector3(0, 3, 6), go.transform);
+            rings.m_middlePiece = Play.Cube("Middle", new Vector3(0, 2, 6), go.transform);
+            rings.m_bottomPiece = Play.Cube("Bottom", new Vector3(0, 1, 6), go.transform);
             rings.m_correctPieceSound = Scenes.Clip("Correct");
             rings.m_successSound = Scenes.Clip("Success");
             rings.m_doorAnimator = new GameObject("Door").AddComponent<Animator>();
@@ -78,7 +66,7 @@ public class RingAndBridgeTests
         Switch(rings.gameObject);
         Play.Frames(2);
         Play.Press("Fire1");
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Assert.True(rings.Active);
         Assert.True(rings.m_displays[0].Running);
         Play.Frames(320);
@@ -106,7 +94,7 @@ public class RingAndBridgeTests
         Play.Frames(5);
         for (int i = 0; i < 3; i++) Nudge("Horizontal", 1, 45);
         Assert.False(rings.Active);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Assert.True(rings.m_doorAnimator.enabled);
         Assert.False(rings.m_optionalDialog.activeSelf);
         Play.Frames(130);
@@ -137,7 +125,7 @@ public class RingAndBridgeTests
             bridge.m_puzzlePieces = new BridgePiece[2];
             for (int i = 0; i < 2; i++)
             {
-                GameObject plank = Piece("Plank" + i, go.transform, new Vector3(i * 3 + 10, 0, 0));
+                GameObject plank = Play.Cube("Plank" + i, new Vector3(i * 3 + 10, 0, 0), go.transform);
                 plank.AddComponent<Rigidbody>().useGravity = false;
                 BridgePiece piece = plank.AddComponent<BridgePiece>();
                 piece.m_controller = bridge;
@@ -145,10 +133,10 @@ public class RingAndBridgeTests
                 piece.m_startTransform.position = plank.transform.position;
                 piece.m_desiredTransform = new GameObject("Goal" + i).transform;
                 piece.m_desiredTransform.position = plank.transform.position + new Vector3(0, 0, 4);
-                GameObject target = Piece("Target" + i, null, plank.transform.position + new Vector3(0, 0, 3.5f));
+                GameObject target = Play.Cube("Target" + i, plank.transform.position + new Vector3(0, 0, 3.5f));
                 target.tag = "target";
                 target.GetComponent<Collider>().isTrigger = true;
-                GameObject bounds = Piece("Bounds" + i, null, plank.transform.position + new Vector3(0, 0, -3));
+                GameObject bounds = Play.Cube("Bounds" + i, plank.transform.position + new Vector3(0, 0, -3));
                 bounds.tag = "bounds";
                 bounds.GetComponent<Collider>().isTrigger = true;
                 bridge.m_puzzlePieces[i] = piece;
@@ -157,7 +145,7 @@ public class RingAndBridgeTests
         Switch(bridge.gameObject);
         Play.Frames(2);
         Play.Press("Fire1");
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Play.Frames(13 * 60 + 5);
         BridgePiece first = bridge.m_puzzlePieces[0], second = bridge.m_puzzlePieces[1];
         Assert.True(first.m_active);
@@ -178,9 +166,9 @@ public class RingAndBridgeTests
         HoldUntil("Horizontal", 1, () => cutscene.activeSelf);
         Assert.True(bridge.m_displays[0].Running);
         Play.Frames(280);
-        Assert.False(Player.Locked);
-        Assert.Equal(PlayerController.SpeedMode.SLOW, Player.TargetSpeedMode);
+        Assert.False(Play.Player.Locked);
+        Assert.Equal(PlayerController.SpeedMode.SLOW, Play.Player.TargetSpeedMode);
         Play.Frames(300);
-        Assert.Equal(PlayerController.SpeedMode.WALK, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.WALK, Play.Player.TargetSpeedMode);
     }
 }

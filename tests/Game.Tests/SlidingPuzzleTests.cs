@@ -4,16 +4,10 @@ using Xunit;
 
 public class SlidingPuzzleTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static GameObject Box(string name, Vector3 position, bool trigger, Transform parent = null)
     {
-        var box = GameObject.CreatePrimitive(PrimitiveType.Cube);
-        box.name = name;
-        box.transform.parent = parent;
-        box.transform.position = position;
+        GameObject box = Play.Cube(name, position, parent);
         box.GetComponent<Collider>().isTrigger = trigger;
-        box.GetComponent<Renderer>().sharedMaterial = Scenes.Material(name);
         return box;
     }
 
@@ -61,11 +55,11 @@ public class SlidingPuzzleTests
         Static.Vars["ecstasy_talked"] = "False";
         Play.Frames(2);
         Play.Press("Fire1");
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
 
         Static.Vars["ecstasy_talked"] = "True";
         Play.Press("Fire1");
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Play.Frames(185);
         Assert.True(arcade.Active);
         Assert.Equal("on", Static.Vars["ecstasy3"]);
@@ -89,7 +83,7 @@ public class SlidingPuzzleTests
         Assert.True(arcade.m_animator.enabled);
         Assert.False(arcade.Active);
         Play.Frames(370);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
     }
 
     [Fact]
@@ -143,7 +137,7 @@ public class SlidingPuzzleTests
         Static.Vars["luddite_started"] = "False";
         Play.Frames(2);
         Play.Press("Fire1");
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Static.Vars["luddite_started"] = "True";
         Play.Press("Fire1");
         Play.Frames(185);
@@ -171,10 +165,10 @@ public class SlidingPuzzleTests
         Hold("Horizontal", 1, 60);
         Hold("Vertical", 1, 60);
         Assert.False(temple.Active);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
 
         // Walking out through the temple's trigger fades the song.
-        Player.transform.position = temple.transform.position;
+        Play.Player.transform.position = temple.transform.position;
         Play.Frames(200);
         Assert.Equal(0, first.GetComponent<AudioSource>().volume, 2);
         Assert.False(first.enabled);

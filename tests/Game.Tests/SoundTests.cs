@@ -7,27 +7,15 @@ using Xunit;
 
 public class SoundTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
-    static GameObject Zone(string name, Vector3 position, System.Action<GameObject> setup)
-    {
-        return Play.Build(name, go =>
-        {
-            go.transform.position = position;
-            go.AddComponent<BoxCollider>().isTrigger = true;
-            setup(go);
-        });
-    }
-
     [Fact]
     public void FootstepsPlayTheSurfacesClipsWhileWalking()
     {
         Play.Start("Chapter001");
         Random.InitState(1);
-        Footsteps steps = Player.gameObject.AddComponent<Footsteps>();
-        AudioSource source = Player.GetComponents<AudioSource>().Single();
+        Footsteps steps = Play.Player.gameObject.AddComponent<Footsteps>();
+        AudioSource source = Play.Player.GetComponents<AudioSource>().Single();
         AudioClip[] gravel = { Scenes.Clip("Gravel1", 0.3f), Scenes.Clip("Gravel2", 0.3f) };
-        Zone("Gravel", Vector3.zero, go => Scenes.Set(go.AddComponent<FootstepBank>(), "m_items", gravel));
+        Play.Zone("Gravel", Vector3.zero, go => Scenes.Set(go.AddComponent<FootstepBank>(), "m_items", gravel));
         Play.Frames(40);
         Assert.Empty(source.Played);
 
@@ -37,7 +25,7 @@ public class SoundTests
         Assert.All(source.Played, p => Assert.InRange(p.Value, 0.7f, 0.9f));
         Assert.InRange(source.pitch, 0.9f, 1.1f);
 
-        Player.Locked = true;
+        Play.Player.Locked = true;
         Play.Frames(75, () => Input.SetAxis("Vertical", 1), () => Input.SetAxis("Vertical", 0));
         Assert.Equal(2, source.Played.Count);
 
@@ -67,7 +55,7 @@ public class SoundTests
         var wind = new GameObject("Wind").AddComponent<AudioSource>();
         wind.clip = Scenes.Clip("Wind", 10);
         wind.volume = 0.8f;
-        Zone("Cave", new Vector3(0, 0, 20), go =>
+        Play.Zone("Cave", new Vector3(0, 0, 20), go =>
         {
             go.transform.localScale = new Vector3(4, 4, 4);
             go.AddComponent<AmbientSoundZone>().m_sources = new List<AudioSource> { wind };
@@ -78,19 +66,19 @@ public class SoundTests
         Assert.Equal(0, wind.volume);
         Assert.True(wind.loop);
 
-        Player.transform.position = new Vector3(0, 0, 20);
+        Play.Player.transform.position = new Vector3(0, 0, 20);
         Play.Frames(40);
         Assert.InRange(wind.volume, 0.1f, 0.79f);
         Play.Frames(60);
         Assert.Equal(0.8f, wind.volume, 3);
-        Player.transform.position = Vector3.zero;
+        Play.Player.transform.position = Vector3.zero;
         Play.Frames(100);
         Assert.Equal(0, wind.volume, 3);
 
         // A looked-at zone: the camera faces down +z, within its 10 m, past the artifact.
         GameObject.Find("Metronome").SetActive(false);
         var hum = new GameObject("Hum").AddComponent<AudioSource>();
-        Zone("Machine", new Vector3(0, 0.5f, 6), go =>
+        Play.Zone("Machine", new Vector3(0, 0.5f, 6), go =>
         {
             AmbientSoundZone zone = go.AddComponent<AmbientSoundZone>();
             zone.m_mode = AmbientSoundZone.Mode.RAYCAST;
@@ -109,13 +97,13 @@ public class SoundTests
     {
         Play.Start("Chapter001");
         var mixer = new AudioMixer();
-        GameObject arcade = Zone("Arcade", new Vector3(0, 0, 30), go => go.AddComponent<ArcadeTrigger>().m_arcadeMixer = mixer);
+        GameObject arcade = Play.Zone("Arcade", new Vector3(0, 0, 30), go => go.AddComponent<ArcadeTrigger>().m_arcadeMixer = mixer);
         float lowpass, pitch;
         Play.Frames(1);
         mixer.GetFloat("lowpass", out lowpass);
         Assert.Equal(22000, lowpass);
 
-        Player.transform.position = arcade.transform.position;
+        Play.Player.transform.position = arcade.transform.position;
         Play.Frames(120);
         mixer.GetFloat("lowpass", out lowpass);
         Assert.InRange(lowpass, 500, 21000);
@@ -131,7 +119,7 @@ public class SoundTests
 
         foreach (string name in new[] { "Vista", "Echo" })
         {
-            GameObject zone = Zone(name, new Vector3(0, 0, 40), go =>
+            GameObject zone = Play.Zone(name, new Vector3(0, 0, 40), go =>
             {
                 AudioSource source = go.AddComponent<AudioSource>();
                 source.clip = Scenes.Clip(name, 3);
@@ -139,16 +127,16 @@ public class SoundTests
                 if (name == "Vista") go.AddComponent<TriggerVista>();
                 else go.AddComponent<TriggerSoundZone>();
             });
-            Player.transform.position = Vector3.zero;
+            Play.Player.transform.position = Vector3.zero;
             Play.Frames(2);
             Assert.False(zone.GetComponent<AudioSource>().isPlaying);
-            Player.transform.position = zone.transform.position;
+            Play.Player.transform.position = zone.transform.position;
             Play.Frames(2);
             Assert.True(zone.GetComponent<AudioSource>().isPlaying);
             Assert.False(zone.GetComponent<Collider>().enabled);
-            Player.transform.position = Vector3.zero;
+            Play.Player.transform.position = Vector3.zero;
             Play.Frames(2);
-            Player.transform.position = zone.transform.position;
+            Play.Player.transform.position = zone.transform.position;
             Play.Frames(2);
             Assert.Single(zone.GetComponent<AudioSource>().Played);
         }

@@ -5,13 +5,11 @@ using Xunit;
 
 public class SubtitleTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     [Fact]
     public void SubtitlesShowEachLineInItsSpeakersColourAndWaitOnPauses()
     {
         Play.Start("Chapter001");
-        Interact interact = Player.CameraController.GetComponent<Interact>();
+        Interact interact = Play.Player.CameraController.GetComponent<Interact>();
         interact.enabled = false;
         RenPyController display = null;
         Play.Build("Subtitles", go =>
@@ -43,9 +41,8 @@ public class SubtitleTests
     static RenPyController Zone<T>(string name, string line, System.Action<T> setup = null) where T : Component
     {
         RenPyController display = null;
-        Play.Build(name, go =>
+        Play.Zone(name, Vector3.zero, go =>
         {
-            go.AddComponent<BoxCollider>().isTrigger = true;
             display = Play.Script(go, name, "\"" + line + "\"");
             T trigger = go.AddComponent<T>();
             if (setup != null) setup(trigger);
@@ -123,8 +120,8 @@ public class SubtitleTests
             sign.m_hoverText = "read the sign";
         });
         Assert.Equal("Read The Sign", sign.GetHoverText());
-        sign.Interact(Player);
-        Assert.True(Player.Locked);
+        sign.Interact(Play.Player);
+        Assert.True(Play.Player.Locked);
         Assert.True(display.Running);
     }
 }

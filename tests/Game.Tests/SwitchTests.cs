@@ -4,8 +4,6 @@ using Xunit;
 
 public class SwitchTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     [Fact]
     public void ABrokenSwitchWorksOnceFixedAndAOneShotAnimatesOnce()
     {
@@ -35,11 +33,11 @@ public class SwitchTests
         Play.Frames(40);
         Play.Press("Fire1");
         Assert.Single(gate.GetComponent<Animation>().Played);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Assert.DoesNotContain("Pull the lever", Play.Texts);
         Assert.True(screen.activeSelf);
         Play.Frames(20);
-        Assert.False(Player.Locked);
+        Assert.False(Play.Player.Locked);
         Assert.False(lever.GetComponent<Collider>().enabled);
 
         // A switch with an animator turns it on.
@@ -52,7 +50,7 @@ public class SwitchTests
             s.m_switchedItem = door.gameObject;
             s.m_animator = true;
         });
-        button.Interact(Player);
+        button.Interact(Play.Player);
         Assert.True(door.enabled);
     }
 
@@ -85,7 +83,7 @@ public class SwitchTests
         Play.Frames(1);
         Assert.Equal("False", Static.Vars["powerline0"]);
 
-        pair[0].Interact(Player);
+        pair[0].Interact(Play.Player);
         Assert.Equal("True", Static.Vars["powerline0"]);
         Assert.Equal("True", Static.Vars["powerline_song"]);
         Assert.True(pair[0].GetComponent<Animator>().enabled);
@@ -94,7 +92,7 @@ public class SwitchTests
         Assert.Equal(1, Play.Count("Sparks(Clone)"));
         Assert.Equal("", pair[1].GetHoverText());
 
-        pair[1].Interact(Player);
+        pair[1].Interact(Play.Player);
         Assert.Equal("False", Static.Vars["powerline1"]);
         Assert.Equal(1, Play.Count("Sparks(Clone)"));
     }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class TransitionTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     /// <summary>A second level whose start follows the saved "Camera" pref.</summary>
     static void Chapter002()
     {
@@ -47,20 +45,20 @@ public class TransitionTests
             exit.color = Color.black;
             exit.cameraToUse = 1;
         });
-        Player.transform.position = new Vector3(0, 0, 30);
+        Play.Player.transform.position = new Vector3(0, 0, 30);
         Play.Frames(3);
         Assert.True(GameObject.Find("Exit").GetComponent<DPek.Raconteur.RenPy.Display.RenPyController>().Running);
         Play.Frames(30);
         Assert.Equal("Chapter002", Application.loadedLevelName);
         Assert.Equal(1, PlayerPrefs.GetInt("Camera"));
         Play.Frames(1);
-        Assert.Equal(new Vector3(50, 0, 0), Player.transform.position);
+        Assert.Equal(new Vector3(50, 0, 0), Play.Player.transform.position);
         Assert.True(GameObject.Find("Start1"));
         Assert.False(GameObject.Find("Gate"));
         Assert.Equal("GloveLevel2", Static.Vars["glove_level"]);
-        Assert.Equal(PlayerController.SpeedMode.RUN, Player.TargetSpeedMode);
+        Assert.Equal(PlayerController.SpeedMode.RUN, Play.Player.TargetSpeedMode);
         Play.Frames(125);
-        Assert.False(Player.GloveController.HideRight);
+        Assert.False(Play.Player.GloveController.HideRight);
 
         // U leaves through the level's SceneSwitch, saving its start; the prefs can be wiped.
         Play.Frames(1, () => Input.SetKey(KeyCode.U, true), () => Input.SetKey(KeyCode.U, false));
@@ -97,7 +95,7 @@ public class TransitionTests
         Play.Build("Farewell", go =>
         {
             RenPySceneSwitch end = go.AddComponent<RenPySceneSwitch>();
-            end.m_player = Player;
+            end.m_player = Play.Player;
             end.m_key = "story_over";
             SubtitleRenPyView view = go.AddComponent<SubtitleRenPyView>();
             view.m_display = Play.Script(go, "Farewell", "\"Goodbye.\"\n$ story_over = True\npause 20\n");
@@ -105,7 +103,7 @@ public class TransitionTests
         });
         Play.Frames(9 * 60 + 10);
         Assert.Contains("Thank you for playing!", Play.Texts);
-        Assert.True(Player.Locked);
+        Assert.True(Play.Player.Locked);
         Play.Frames(8 * 60 + 5);
         Assert.Equal("MainMenu", Application.loadedLevelName);
 

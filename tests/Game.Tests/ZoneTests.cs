@@ -4,14 +4,10 @@ using Xunit;
 
 public class ZoneTests
 {
-    static PlayerController Player { get { return Object.FindObjectOfType<PlayerController>(); } }
-
     static GameObject Zone<T>(Vector3 position, System.Action<T> setup = null) where T : Component
     {
-        return Play.Build(typeof(T).Name, go =>
+        return Play.Zone(typeof(T).Name, position, go =>
         {
-            go.transform.position = position;
-            go.AddComponent<BoxCollider>().isTrigger = true;
             T zone = go.AddComponent<T>();
             if (setup != null) setup(zone);
         });
@@ -19,7 +15,7 @@ public class ZoneTests
 
     static void Enter(GameObject zone)
     {
-        Player.transform.position = zone.transform.position;
+        Play.Player.transform.position = zone.transform.position;
         Play.Frames(2);
     }
 
@@ -62,11 +58,11 @@ public class ZoneTests
 
         var far = new GameObject("Far");
         far.transform.position = new Vector3(100, 0, 0);
-        Enter(Zone<TriggerTeleport>(new Vector3(60, 0, 0), z => { z.m_player = Player; z.m_destination = far; }));
-        Assert.True(Player.Locked);
+        Enter(Zone<TriggerTeleport>(new Vector3(60, 0, 0), z => { z.m_player = Play.Player; z.m_destination = far; }));
+        Assert.True(Play.Player.Locked);
         Play.Frames(30);
-        Assert.Equal(far.transform.position, Player.transform.position);
-        Assert.False(Player.Locked);
+        Assert.Equal(far.transform.position, Play.Player.transform.position);
+        Assert.False(Play.Player.Locked);
     }
 
     [Fact]
@@ -90,6 +86,6 @@ public class ZoneTests
         Enter(Zone<TriggerSceneReset>(new Vector3(20, 0, 0)));
         Assert.Equal("Chapter001", Application.loadedLevelName);
         Assert.False(artifact);
-        Assert.Equal(Vector3.zero, Player.transform.position);
+        Assert.Equal(Vector3.zero, Play.Player.transform.position);
     }
 }
