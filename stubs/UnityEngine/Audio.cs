@@ -26,8 +26,6 @@ namespace UnityEngine
         public float pitch = 1;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
-        public float spatialBlend;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public float time;
 
@@ -48,7 +46,6 @@ namespace UnityEngine
         }
 
         public void Stop() { m_playing = false; time = 0; }
-        public void Pause() { m_playing = false; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
@@ -105,7 +102,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, string> s_names = new Dictionary<int, string>();
 
-        /// <summary>What it was told, in order: "trigger:name", "play:state", "bool:name=value".</summary>
+        /// <summary>What it was told, in order: "trigger:name" or "play:state".</summary>
         public List<string> Calls = new List<string>();
 
         public float speed = 1;
@@ -125,9 +122,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { Calls.Add("trigger:" + name); }
         public void SetTrigger(int id) { SetTrigger(Name(id)); }
-        public void SetBool(string name, bool value) { Calls.Add("bool:" + name + "=" + value); }
-        public void SetInteger(string name, int value) { Calls.Add("int:" + name + "=" + value); }
-        public void SetFloat(string name, float value) { Calls.Add("float:" + name + "=" + value); }
         public void Play(string stateName) { Calls.Add("play:" + stateName); }
         public void Play(int stateNameHash) { Play(Name(stateNameHash)); }
 

@@ -394,14 +394,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale = 1;
 
         internal static void Reset()
         {
             deltaTime = time = 0;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
-            timeScale = 1;
         }
 
         static Time() { Reset(); }
@@ -424,15 +422,12 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Log.Add(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message)
         {
             Log(message);
             Console.Error.WriteLine(message);
         }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Application

@@ -9,8 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0 }
-
     public class Object
     {
         internal static int s_nextId;
@@ -20,7 +18,6 @@ namespace UnityEngine
         string m_name = "";
 
         public virtual string name { get { return m_name; } set { m_name = value; } }
-        public HideFlags hideFlags;
 
         public int GetInstanceID() { return m_id; }
 
@@ -354,7 +351,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { m_gameObject.SendMessage(methodName, value); }
 
         internal virtual Component CloneComponent()
         {
@@ -448,9 +444,6 @@ namespace UnityEngine
             m_invokes.Add(new Engine.Invocation(methodName, Time.time + time, repeatRate));
         }
 
-        public void CancelInvoke() { m_invokes.Clear(); }
-
-        public static void print(object message) { Debug.Log(message); }
 
         internal override Component CloneComponent()
         {
@@ -569,22 +562,12 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-        public void Translate(Vector3 t, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(t) : t;
-        }
-
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-        public void LookAt(Transform target) { LookAt(target.position); }
 
     }
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 
     [AttributeUsage(AttributeTargets.All)]

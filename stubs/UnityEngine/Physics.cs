@@ -27,9 +27,6 @@ namespace UnityEngine
     public struct Bounds
     {
         public Vector3 min, max;
-        public Vector3 center { get { return (min + max) / 2; } }
-        public Vector3 size { get { return max - min; } }
-        public bool Contains(Vector3 p) { return p.x >= min.x && p.y >= min.y && p.z >= min.z && p.x <= max.x && p.y <= max.y && p.z <= max.z; }
     }
 
     public abstract class Collider : Component
@@ -154,7 +151,7 @@ namespace UnityEngine
             if (disc < 0) return false;
             float t = -b - (float)Math.Sqrt(disc);
             if (t < 0) return false;
-            hit.point = ray.GetPoint(t);
+            hit.point = ray.origin + ray.direction * t;
             hit.distance = t;
             hit.normal = (hit.point - WorldCenter).normalized;
             hit.collider = this;

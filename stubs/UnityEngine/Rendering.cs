@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
@@ -50,7 +49,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { m_properties[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name); }
         public void SetTexture(string name, Texture value) { m_properties[name] = value; }
-        public Vector2 GetTextureScale(string name) { object v; return m_properties.TryGetValue(name + "_ST", out v) ? (Vector2)v : Vector2.one; }
+        public Vector2 GetTextureScale(string name) { object v; return m_properties.TryGetValue(name + "_ST", out v) ? (Vector2)v : new Vector2(1, 1); }
         public void SetTextureScale(string name, Vector2 scale) { m_properties[name + "_ST"] = scale; }
     }
 
@@ -80,8 +79,6 @@ namespace UnityEngine
 
         public void SetPixel(int x, int y, Color color) { m_pixels[Index(x, y)] = color; }
         public Color GetPixel(int x, int y) { return m_pixels[Index(x, y)]; }
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-        public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
         public void Apply() { }
 
         internal override Object CloneObject()
@@ -152,20 +149,13 @@ namespace UnityEngine
         internal override void OnCloned() { base.OnCloned(); m_positions = (Vector3[])m_positions.Clone(); }
     }
 
-    public enum LightType { Spot, Directional, Point }
-
     public class Light : Behaviour
     {
-        public Color color = Color.white;
-        public float intensity = 1;
-        public float range = 10;
-        public LightType type = LightType.Point;
     }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -275,7 +265,6 @@ namespace UnityEngine
             Engine.Drawn.Add(new Engine.Drawing { Text = text, Rect = position, Color = style.normal.textColor * color, FontSize = style.fontSize });
         }
         public static void Label(Rect position, string text) { Label(position, text, skin.label); }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { Label(position, content.text, style); }
 
         public static void DrawTexture(Rect position, Texture image) { Graphics.DrawTexture(position, image); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Graphics.DrawTexture(position, image); }
@@ -286,7 +275,6 @@ namespace UnityEngine
             Graphics.DrawTexture(position, skin.box.normal.background);
             if (!string.IsNullOrEmpty(content.text)) Label(position, content.text, skin.box);
         }
-        public static void Box(Rect position, string text) { Box(position, new GUIContent(text)); }
     }
 }
 

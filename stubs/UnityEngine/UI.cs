@@ -4,16 +4,11 @@ namespace UnityEngine.UI
 {
     public class Image : Behaviour
     {
-        public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Text : Behaviour
     {
         public string text = "";
-        public Font font;
-        public int fontSize = 14;
-        public Color color = Color.black;
     }
 }
 
@@ -21,7 +16,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position;
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
