@@ -37,6 +37,10 @@ public class DialogueTests
         Play.Press("Fire1");
         Assert.Contains("Say goodbye", Play.Texts);
         Play.Frames(30);
+        // A click counts only over a choice.
+        Play.Frames(1, () => Input.SetMouseButton(0, true), () => Input.SetMouseButton(0, false));
+        Play.Frames(1);
+        Assert.Contains("Say goodbye", Play.Texts);
         Play.Press("Fire1");
         Assert.Contains("Safe travels.", Play.Texts);
         Assert.False(Static.Vars.ContainsKey("guide_topic"));
