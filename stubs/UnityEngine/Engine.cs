@@ -92,23 +92,16 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj, float at) { s_destroys.Add(new KeyValuePair<Object, float>(obj, at)); }
 
-        static IEnumerable<MonoBehaviour> Behaviours()
-        {
-            foreach (GameObject go in SceneObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.m_components.ToArray())
-                    if (c is MonoBehaviour && !c.m_destroyed) yield return (MonoBehaviour)c;
-            }
-        }
-
+        /// <summary>The components of type T on active objects, destroyed ones left out.</summary>
         static IEnumerable<T> Components<T>() where T : Component
         {
             foreach (GameObject go in SceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Component c in go.m_components.ToArray())
-                        if (c is T) yield return (T)c;
+                        if (c is T && !c.m_destroyed) yield return (T)c;
         }
+
+        static IEnumerable<MonoBehaviour> Behaviours() { return Components<MonoBehaviour>(); }
 
         internal static MethodInfo FindMessage(Type type, string name)
         {
@@ -195,11 +188,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-
-        internal static void Adopt(GameObject root)
-        {
-            if (root.activeInHierarchy) ActiveChanged(root, true);
         }
 
         internal static void Resume(Coroutine co)
@@ -309,8 +297,7 @@ namespace UnityEngine
                     if (Time.time < inv.Next || mb.m_destroyed) continue;
                     if (inv.Rate < 0) mb.m_invokes.Remove(inv);
                     else inv.Next += inv.Rate > 0 ? inv.Rate : deltaTime;
-                    MethodInfo m = FindMessage(mb.GetType(), inv.Method);
-                    if (m != null) Send(mb, inv.Method);
+                    Send(mb, inv.Method);
                 }
             }
             RunCoroutines(DueInFrame);

@@ -275,7 +275,7 @@ namespace UnityEngine
             copy.transform.localRotation = transform.rotation;
             copy.transform.localScale = transform.lossyScale;
             Engine.Register(copy);
-            Engine.Adopt(copy);
+            Engine.ActiveChanged(copy, true);
             return copy;
         }
 
