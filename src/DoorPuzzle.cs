@@ -57,6 +57,7 @@ public class DoorPuzzle : Interactable {
 		// Cancel drawing mode.
 		if( Input.GetMouseButton( 1 ) || solved ) {
 			playerController.Locked = false;
+			playerController.CameraController.SetState( new CameraFirstPersonState() );
 			interacting = false;
 			return;
 		}

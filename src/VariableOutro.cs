@@ -35,7 +35,8 @@ public class VariableOutro : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Raconteur.Static.Vars[m_variable] == "True")
+		string value;
+		if (Raconteur.Static.Vars.TryGetValue(m_variable, out value) && value == "True")
 		{
 			Raconteur.Static.Vars[m_variable] = "False";
 			StartExit();

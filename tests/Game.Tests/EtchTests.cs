@@ -28,6 +28,18 @@ public class EtchTests
         return texture.GetPixel((int)((local.x + 0.5f) * texture.width), (int)((local.y + 0.5f) * texture.height));
     }
 
+    /// <summary>The view is back at the player's eye and turns with "Camera X".</summary>
+    static void LooksFromTheEye()
+    {
+        Transform view = UnityEngine.Object.FindObjectOfType<CameraController>().transform;
+        Assert.Equal(Play.Player.transform.position + new Vector3(0, 0.5f, 0), view.position);
+        float yaw = view.eulerAngles.y;
+        Play.Frames(10, () => Input.SetAxis("Camera X", 1), () => Input.SetAxis("Camera X", 0));
+        Assert.Equal(30, (view.eulerAngles.y - yaw + 360) % 360, 1);
+        Play.Frames(10, () => Input.SetAxis("Camera X", -1), () => Input.SetAxis("Camera X", 0));
+        Assert.Equal(yaw, view.eulerAngles.y, 1);
+    }
+
     [Fact]
     public void AMatchingStrokeMovesOnAndAMissStartsTheEtchAgain()
     {
@@ -73,11 +85,6 @@ public class EtchTests
         Play.Frames(60);
         Assert.Equal(new Vector3(0, 0, -1), Play.Player.transform.position);
 
-        marks[0].transform.position = OnEtch(860, 540);
-        marks[1].transform.position = OnEtch(1060, 540);
-        marks[2].transform.position = OnEtch(960, 440);
-        marks[3].transform.position = OnEtch(960, 640);
-
         // A miss burns the etch's own copy, then starts it again; the source stays clean.
         Vector3 burnt = OnEtch(1020, 700);
         Play.Frames(1, () => { Input.mousePosition = new Vector3(1000, 700, 0); Input.SetMouseButton(0, true); });
@@ -90,7 +97,13 @@ public class EtchTests
         // Right click leaves; using the door again carries on.
         Play.Frames(1, () => Input.SetMouseButton(1, true), () => Input.SetMouseButton(1, false));
         Assert.False(Play.Player.Locked);
+        LooksFromTheEye();
         door.Interact(Play.Player);
+        // The marks lie where the strokes meet the etch, seen from the eye the door was used from.
+        marks[0].transform.position = OnEtch(860, 540);
+        marks[1].transform.position = OnEtch(1060, 540);
+        marks[2].transform.position = OnEtch(960, 440);
+        marks[3].transform.position = OnEtch(960, 640);
 
         Stroke(new Vector2(1060, 540), new Vector2(860, 540));
         Play.Frames(70);
@@ -98,6 +111,7 @@ public class EtchTests
         Stroke(new Vector2(960, 440), new Vector2(960, 640));
         Play.Frames(2);
         Assert.False(Play.Player.Locked);
+        LooksFromTheEye();
         Assert.Equal("Etch the door", door.GetHoverText());
         door.Interact(Play.Player);
         Assert.False(Play.Player.Locked);

@@ -112,13 +112,11 @@ public class TransitionTests
         Play.Build("Outro", go => go.AddComponent<VariableOutro>().m_variable = "chapter_done");
         Play.Frames(1);
         Static.Vars["chapter_done"] = "True";
-        // Once it has cleared the variables, VariableOutro's Update throws on its missing key
-        // every frame until the level changes; the ending goes on regardless.
         for (int i = 0; i < 65; i++) Engine.Step(Play.Frame);
         Assert.Contains("To be continued...", Play.Texts);
         Assert.Empty(Static.Vars);
         for (int i = 0; i < 7 * 60 + 5; i++) Engine.Step(Play.Frame);
         Assert.Equal("Credits", Application.loadedLevelName);
-        Assert.All(Engine.Errors, e => Assert.IsType<System.Collections.Generic.KeyNotFoundException>(e));
+        Assert.Empty(Engine.Errors);
     }
 }
