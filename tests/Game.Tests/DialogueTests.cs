@@ -14,7 +14,7 @@ public class DialogueTests
     {
         Play.Start("Chapter001");
         // Turn round to face the guide behind the start.
-        Play.Frames(60, () => Input.SetAxis("Camera X", 1), () => Input.SetAxis("Camera X", 0));
+        Play.Hold("Camera X", 1, 60);
         Play.Frames(1);
         Assert.Contains("Talk to Guide", Play.Texts);
 
@@ -33,7 +33,7 @@ public class DialogueTests
         Play.Press("Fire1");
         Assert.Contains("Say goodbye", Play.Texts);
         // The press that ended the line can't pick a choice; the axis moves one step a push.
-        Play.Frames(3, () => Input.SetAxis("Vertical", -1), () => Input.SetAxis("Vertical", 0));
+        Play.Hold("Vertical", -1, 3);
         Play.Press("Fire1");
         Assert.Contains("Say goodbye", Play.Texts);
         Play.Frames(30);

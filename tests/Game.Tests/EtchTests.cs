@@ -34,9 +34,9 @@ public class EtchTests
         Transform view = UnityEngine.Object.FindObjectOfType<CameraController>().transform;
         Assert.Equal(Play.Player.transform.position + new Vector3(0, 0.5f, 0), view.position);
         float yaw = view.eulerAngles.y;
-        Play.Frames(10, () => Input.SetAxis("Camera X", 1), () => Input.SetAxis("Camera X", 0));
+        Play.Hold("Camera X", 1, 10);
         Assert.Equal(30, (view.eulerAngles.y - yaw + 360) % 360, 1);
-        Play.Frames(10, () => Input.SetAxis("Camera X", -1), () => Input.SetAxis("Camera X", 0));
+        Play.Hold("Camera X", -1, 10);
         Assert.Equal(yaw, view.eulerAngles.y, 1);
     }
 

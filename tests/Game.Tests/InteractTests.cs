@@ -24,11 +24,11 @@ public class InteractTests
         Assert.InRange(Outline(crank), 0.35f, 0.37f);
 
         // Turned away the outline fades; too far away it is not hovered at all.
-        Play.Frames(15, () => Input.SetAxis("Camera X", 2), () => Input.SetAxis("Camera X", 0));
+        Play.Hold("Camera X", 2, 15);
         Play.Frames(30);
         Assert.Empty(Play.Texts);
         Assert.True(Outline(crank) <= 0);
-        Play.Frames(15, () => Input.SetAxis("Camera X", -2), () => Input.SetAxis("Camera X", 0));
+        Play.Hold("Camera X", -2, 15);
         crank.raycastDistance = 2;
         Play.Frames(1);
         Assert.Empty(Play.Texts);

@@ -17,7 +17,7 @@ public class MenuTests
         Assert.Equal("New Game", Selected());
 
         // Held for three frames, the axis moves one option, with one sound.
-        Play.Frames(3, () => Input.SetAxis("Vertical", -1), () => Input.SetAxis("Vertical", 0));
+        Play.Hold("Vertical", -1, 3);
         Play.Frames(1);
         Assert.Equal("Options", Selected());
         Assert.Equal(1, Play.Count("One shot audio"));

@@ -44,9 +44,15 @@ static class Play
         Frames(1);
     }
 
+    /// <summary>Steps frames with the axis held at value, then lets it go.</summary>
+    public static void Hold(string axis, float value, int frames)
+    {
+        Frames(frames, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
+    }
+
     public static void Push(string axis, float value)
     {
-        Frames(1, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
+        Hold(axis, value, 1);
         Frames(1);
     }
 

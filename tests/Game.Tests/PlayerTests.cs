@@ -9,16 +9,11 @@ public class PlayerTests
     static CameraController CameraController { get { return Play.Player.CameraController; } }
     static Vector3 Velocity { get { return Play.Player.GetComponent<Rigidbody>().velocity; } }
 
-    static void Hold(string axis, float value, int frames)
-    {
-        Play.Frames(frames, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
-    }
-
     [Fact]
     public void WalkingFollowsTheCameraUpToTheSpeedModesTopSpeed()
     {
         Play.Start("Chapter001");
-        Hold("Vertical", 1, 300);
+        Play.Hold("Vertical", 1, 300);
         Assert.Equal(1.7f, Velocity.magnitude, 1);
         Assert.True(Velocity.z > 0 && Mathf.Abs(Velocity.x) < 0.01f);
         Assert.True(Play.Player.transform.position.z > 5);
@@ -30,13 +25,13 @@ public class PlayerTests
         Assert.Equal(0, Velocity.magnitude, 3);
 
         // Facing right, forward is +x.
-        Hold("Camera X", 1, 30);
-        Hold("Vertical", 1, 60);
+        Play.Hold("Camera X", 1, 30);
+        Play.Hold("Vertical", 1, 60);
         Assert.True(Velocity.x > 1 && Mathf.Abs(Velocity.z) < 0.01f);
 
         Play.Player.Locked = true;
         Play.Frames(30);
-        Hold("Vertical", 1, 30);
+        Play.Hold("Vertical", 1, 30);
         Assert.Equal(0, Velocity.magnitude, 3);
     }
 
@@ -72,11 +67,11 @@ public class PlayerTests
         Play.Start("Chapter001");
         Transform camera = CameraController.transform;
         Play.Player.transform.position = new Vector3(2, 1, 0);
-        Hold("Camera Y", -1, 60);
+        Play.Hold("Camera Y", -1, 60);
         Assert.Equal(89, camera.localEulerAngles.x, 2);
-        Hold("Camera Y", 1, 120);
+        Play.Hold("Camera Y", 1, 120);
         Assert.Equal(271, camera.localEulerAngles.x, 2);
-        Hold("Camera X", -1, 10);
+        Play.Hold("Camera X", -1, 10);
         Assert.Equal(330, camera.localEulerAngles.y, 2);
         Assert.Equal(new Vector3(2, 1.5f, 0), camera.position);
 

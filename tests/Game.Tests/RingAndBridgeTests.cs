@@ -7,7 +7,7 @@ public class RingAndBridgeTests
 {
     static void Nudge(string axis, float value, int wait)
     {
-        Play.Frames(2, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
+        Play.Hold(axis, value, 2);
         Play.Frames(wait);
     }
 

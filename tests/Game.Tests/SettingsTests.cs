@@ -40,11 +40,11 @@ public class SettingsTests
     {
         Play.Start("Chapter001");
         Transform camera = Object.FindObjectOfType<CameraController>().transform;
-        Play.Frames(1, () => Input.SetAxis("Camera Y", 1), () => Input.SetAxis("Camera Y", 0));
+        Play.Hold("Camera Y", 1, 1);
         Assert.Equal(357, camera.localEulerAngles.x, 2);
 
         SettingsManager.Inverted = true;
-        Play.Frames(2, () => Input.SetAxis("Camera Y", 1), () => Input.SetAxis("Camera Y", 0));
+        Play.Hold("Camera Y", 1, 2);
         Assert.Equal(3, camera.localEulerAngles.x, 2);
     }
 }

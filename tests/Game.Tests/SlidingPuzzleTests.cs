@@ -11,11 +11,6 @@ public class SlidingPuzzleTests
         return box;
     }
 
-    static void Hold(string axis, float value, int frames)
-    {
-        Play.Frames(frames, () => Input.SetAxis(axis, value), () => Input.SetAxis(axis, 0));
-    }
-
     [Fact]
     public void ArcadePiecesCountAtTheirGoalEndAndUncountWhenTheyLeave()
     {
@@ -66,20 +61,20 @@ public class SlidingPuzzleTests
         Assert.Equal(Color.yellow, first.GetComponent<Renderer>().material.color);
 
         // Right is the first piece's goal end: there it counts, and leaving uncounts it.
-        Hold("Horizontal", -1, 90);
+        Play.Hold("Horizontal", -1, 90);
         Assert.Equal(1, arcade.m_successPieces);
         Assert.True(first.m_rightMax);
         Assert.Equal(Color.green, first.m_rightSwitchItems[0].GetComponent<Renderer>().material.color);
-        Hold("Horizontal", 1, 30);
+        Play.Hold("Horizontal", 1, 30);
         Assert.Equal(0, arcade.m_successPieces);
-        Hold("Horizontal", -1, 60);
+        Play.Hold("Horizontal", -1, 60);
         Assert.Equal(1, arcade.m_successPieces);
 
         Play.Frames(2, () => Input.SetKey(KeyCode.E, true), () => Input.SetKey(KeyCode.E, false));
         Play.Frames(20);
         Assert.True(second.m_active);
         Assert.False(first.m_active);
-        Hold("Horizontal", 1, 90);
+        Play.Hold("Horizontal", 1, 90);
         Assert.True(arcade.m_animator.enabled);
         Assert.False(arcade.Active);
         Play.Frames(370);
@@ -146,10 +141,10 @@ public class SlidingPuzzleTests
         Assert.True(first.GetComponent<AudioSource>().isPlaying);
 
         // The edge on the right and the block on the left stop the tile.
-        Hold("Horizontal", 1, 90);
+        Play.Hold("Horizontal", 1, 90);
         Assert.True(first.m_rightMax);
         Assert.InRange(first.transform.position.x, 1.4f, 1.6f);
-        Hold("Horizontal", -1, 120);
+        Play.Hold("Horizontal", -1, 120);
         Assert.True(first.m_leftMax);
         Assert.InRange(first.transform.position.x, -1.5f, -1.3f);
 
@@ -157,13 +152,13 @@ public class SlidingPuzzleTests
         Play.Frames(2, () => Input.SetButton("Fire1", true), () => Input.SetButton("Fire1", false));
         Play.Frames(20);
         Assert.True(second.m_active);
-        Hold("Vertical", 1, 60);
+        Play.Hold("Vertical", 1, 60);
         Assert.False(blocks[1].activeSelf);
         Assert.Single(second.m_desiredTransform.GetComponent<Animation>().Played);
         Play.Frames(60);
         Assert.True(first.m_active);
-        Hold("Horizontal", 1, 60);
-        Hold("Vertical", 1, 60);
+        Play.Hold("Horizontal", 1, 60);
+        Play.Hold("Vertical", 1, 60);
         Assert.False(temple.Active);
         Assert.False(Play.Player.Locked);
 

@@ -19,14 +19,14 @@ public class SoundTests
         Play.Frames(40);
         Assert.Empty(source.Played);
 
-        Play.Frames(75, () => Input.SetAxis("Vertical", 1), () => Input.SetAxis("Vertical", 0));
+        Play.Hold("Vertical", 1, 75);
         Assert.Equal(2, source.Played.Count);
         Assert.All(source.Played, p => Assert.Contains(p.Key, gravel));
         Assert.All(source.Played, p => Assert.InRange(p.Value, 0.7f, 0.9f));
         Assert.InRange(source.pitch, 0.9f, 1.1f);
 
         Play.Player.Locked = true;
-        Play.Frames(75, () => Input.SetAxis("Vertical", 1), () => Input.SetAxis("Vertical", 0));
+        Play.Hold("Vertical", 1, 75);
         Assert.Equal(2, source.Played.Count);
 
         // Without a source, the bank plays at its own place.
@@ -87,7 +87,7 @@ public class SoundTests
         // Each frame of looking starts the fade again from where it is, so it eases in and out.
         Play.Frames(400);
         Assert.InRange(hum.volume, 0.98f, 1f);
-        Play.Frames(30, () => Input.SetAxis("Camera X", 1), () => Input.SetAxis("Camera X", 0));
+        Play.Hold("Camera X", 1, 30);
         Play.Frames(400);
         Assert.InRange(hum.volume, 0f, 0.02f);
     }
