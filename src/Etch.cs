@@ -82,7 +82,8 @@ public class Etch : MonoBehaviour {
                                     for (int k = -burnThickness; k <= burnThickness; k++)//thickness vertical
                                     {     //sign determines + or -, lets you know which way you need to draw   positive draw this, go ok negative draw in the opposite spot
                                           //dy/dx incrementing up which way to go in y    slope in ever increasing i
-                                        texture.SetPixel((int)(prevCoord.x + Mathf.Sign(dx) * i + k), (int)(prevCoord.y + dy / Mathf.Abs(dx) * i + j), burnColor);
+                                        // A still pointer (dx and dy both 0) has no slope and stamps in place.
+                                        texture.SetPixel((int)(prevCoord.x + Mathf.Sign(dx) * i + k), (int)(prevCoord.y + (dx == 0 ? 0 : dy / Mathf.Abs(dx)) * i + j), burnColor);
                                     }
                             }
                         }

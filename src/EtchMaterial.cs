@@ -25,6 +25,7 @@ public class EtchMaterial : MonoBehaviour {
 
 	void OnDestroy() {
 		DestroyImmediate( mainMaterial );
+		Destroy( instanceTexture );
 	}
 
 	/// <summary>

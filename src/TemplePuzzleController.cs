@@ -48,10 +48,8 @@ public class TemplePuzzleController : Puzzle {
 
 		m_templePieces[puzzleIndex].DeactivatePiece();
 		// The solved piece is removed first, so the index already points at the next piece.
-		// Incrementing afterward skips one, with wrap-around.
 		m_templePieces.RemoveAt( puzzleIndex );
 
-		puzzleIndex++;
 		// Wraps to 0. When the list becomes empty the index stays 0, and SolvedPuzzle runs instead
 		// of SwitchWait.
 		if(puzzleIndex >= m_templePieces.Count) {

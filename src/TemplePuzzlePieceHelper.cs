@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,8 @@ public class TemplePuzzlePieceHelper : MonoBehaviour {
 
 	float m_moveX;
 	float m_moveY;
+	// The direction each touched block was met in, so leaving one keeps the others blocking.
+	Dictionary<Collider, Vector2> m_blocks = new Dictionary<Collider, Vector2>();
 
 	void FixedUpdate() {
 		// Sampled in FixedUpdate so the direction matches the physics step that raises the
@@ -18,6 +21,7 @@ public class TemplePuzzlePieceHelper : MonoBehaviour {
 
 	void OnTriggerEnter( Collider trigger ) {
 		if( trigger.gameObject.name.Contains( "Block" ) ) {
+			m_blocks[trigger] = new Vector2( m_moveX, m_moveY );
 			// Every axis with nonzero input at contact gets blocked, so a diagonal hit locks both
 			// directions.
 			if( m_moveX > 0 ) {
@@ -63,12 +67,19 @@ public class TemplePuzzlePieceHelper : MonoBehaviour {
 
 	void OnTriggerExit( Collider trigger ) {
 		if( trigger.gameObject.name.Contains( "Block" ) ) {
-			// Leaving any block clears all four flags, including any set by edge triggers on the
-			// parent.
+			// Leaving a block clears all four flags, including any set by edge triggers on the
+			// parent, then the blocks still touched set theirs again.
+			m_blocks.Remove( trigger );
 			GetComponentInParent<TemplePuzzlePiece>().m_rightMax = false;
 			GetComponentInParent<TemplePuzzlePiece>().m_leftMax = false;
 			GetComponentInParent<TemplePuzzlePiece>().m_topMax = false;
 			GetComponentInParent<TemplePuzzlePiece>().m_bottomMax = false;
+			foreach( Vector2 move in m_blocks.Values ) {
+				GetComponentInParent<TemplePuzzlePiece>().m_rightMax |= move.x > 0;
+				GetComponentInParent<TemplePuzzlePiece>().m_leftMax |= move.x < 0;
+				GetComponentInParent<TemplePuzzlePiece>().m_topMax |= move.y > 0;
+				GetComponentInParent<TemplePuzzlePiece>().m_bottomMax |= move.y < 0;
+			}
 		}
 	}
 

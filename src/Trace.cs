@@ -59,6 +59,9 @@ public class Trace: MonoBehaviour {
 			if(m_dragOrDraw == 0){
 				CalculateDrag(m_active);
 			} else {
+				// A new stroke starts a new line instead of joining the last one.
+				m_linePoints.Clear();
+				m_lineCount = 0;
 				CalculateDraw();
 				UpdateLine();
 			}
@@ -90,9 +93,10 @@ public class Trace: MonoBehaviour {
 	void CalculateDrag(bool mouseDown){
 		RaycastHit hit;
 		Ray ray = Camera.main.ScreenPointToRay(m_mousePos);
-		// The return value is ignored, so a miss leaves hit.point at zero and the segment end
-		// snaps to the world origin.
-		Physics.Raycast(ray, out hit);
+		// A miss keeps the last point hit, so the segment never snaps to the world origin.
+		if(!Physics.Raycast(ray, out hit)){
+			hit.point = m_nextPosition;
+		}
 
 		// Refresh the end 
 		if(mouseDown == false){
@@ -117,7 +121,10 @@ public class Trace: MonoBehaviour {
 	void CalculateDraw(){
 		RaycastHit hit;
 		Ray ray = Camera.main.ScreenPointToRay(m_mousePos);
-		Physics.Raycast(ray, out hit);
+		// A miss adds no point.
+		if(!Physics.Raycast(ray, out hit)){
+			return;
+		}
 		m_mouseWorld = hit.point;
 
 		// Points closer than m_threshold to the last one are skipped, which limits vertex growth
@@ -134,11 +141,15 @@ public class Trace: MonoBehaviour {
 	}
 
 	void UpdateDrag(){
-		// Half the span places the segment at its midpoint. A cube's height of 1 scaled by half
-		// the length gives a segment spanning half the distance. Z is kept at the start value.
+		// A segment cleared by the right button is no longer there to stretch.
+		if( m_traceLineSegment == null ) {
+			return;
+		}
+		// Half the span places the segment at its midpoint. A cube's height of 1 scaled by the
+		// whole length gives a segment from press to release. Z is kept at the start value.
 		Vector3 between = (m_nextPosition -m_startPosition)/2;
 		m_traceLineSegment.transform.position = new Vector3(m_startPosition.x + between.x, m_startPosition.y + between.y, m_startPosition.z);
-		m_traceLineSegment.transform.localScale = new Vector3(m_traceLineSegment.transform.localScale.x, between.magnitude, m_traceLineSegment.transform.localScale.z);
+		m_traceLineSegment.transform.localScale = new Vector3(m_traceLineSegment.transform.localScale.x, between.magnitude * 2, m_traceLineSegment.transform.localScale.z);
 		m_traceLineSegment.transform.rotation = Quaternion.FromToRotation(Vector3.up, between);
 	}
 

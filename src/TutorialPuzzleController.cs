@@ -19,8 +19,8 @@ public class TutorialPuzzleController : Puzzle
     private bool m_spinning;
 
     /// <summary>
-    /// Set on any accepted input and cleared only in LateUpdate once every axis is back at zero, so
-    /// a held stick acts once.
+    /// Set on any accepted input and cleared only in LateUpdate once every axis and Fire1 are back at
+    /// zero, so a held stick or button acts once.
     /// </summary>
     private bool m_controllerBusy;
 
@@ -238,8 +238,8 @@ public class TutorialPuzzleController : Puzzle
 
     void LateUpdate()
     {
-        // Releasing every axis re-arms input; Fire1 is not checked here.
-        if(Input.GetAxisRaw("Horizontal") == 0 && Input.GetAxisRaw("Vertical") == 0 && Input.GetAxisRaw("Triggers") == 0)
+        // Releasing every axis and Fire1 re-arms input.
+        if(Input.GetAxisRaw("Horizontal") == 0 && Input.GetAxisRaw("Vertical") == 0 && Input.GetAxisRaw("Triggers") == 0 && Input.GetAxis("Fire1") == 0)
         {
             m_controllerBusy = false;
         }
@@ -314,9 +314,10 @@ public class TutorialPuzzleController : Puzzle
     {
 
         m_busy = true;
+        bool dialogWait = firstSpin;
         
         // The first spin also plays the second dialog and blocks input for seven seconds through
-        // BasicWait.
+        // BasicWait, which alone clears m_busy then.
         if (firstSpin)
         {
             m_view.m_display = m_displays[1];
@@ -366,8 +367,9 @@ public class TutorialPuzzleController : Puzzle
         //At their position;
         if(currentPosition == PuzzlePosition.Middle)
         {
-            // Eight steps of 45 degrees make a full turn, so 8 and -8 look the same as 0.
-            if(middlePiecePosition == 0 || middlePiecePosition == 8 || middlePiecePosition == -8)
+            // Eight steps of 45 degrees make a full turn, so 8 and -8 look the same as 0. A ring
+            // already solved is not counted again.
+            if(!middlePieceSuccess && (middlePiecePosition == 0 || middlePiecePosition == 8 || middlePiecePosition == -8))
             {
                 AudioSource.PlayClipAtPoint(m_correctPieceSound, transform.position);
                 Piece.GetComponent<Renderer>().material.color = m_successColor;
@@ -388,7 +390,7 @@ public class TutorialPuzzleController : Puzzle
 
         else if(currentPosition == PuzzlePosition.Bottom)
         {
-            if(bottomPiecePosition == 0 || bottomPiecePosition == 8 || bottomPiecePosition == -8)
+            if(!bottomPieceSuccess && (bottomPiecePosition == 0 || bottomPiecePosition == 8 || bottomPiecePosition == -8))
             {
                 AudioSource.PlayClipAtPoint(m_correctPieceSound, transform.position);
                 Piece.GetComponent<Renderer>().material.color = m_successColor;
@@ -408,7 +410,7 @@ public class TutorialPuzzleController : Puzzle
 
         else if(currentPosition == PuzzlePosition.Top)
         {
-            if(topPiecePosition == 0 || topPiecePosition == 8 || topPiecePosition == -8)
+            if(!topPieceSuccess && (topPiecePosition == 0 || topPiecePosition == 8 || topPiecePosition == -8))
             {
                 AudioSource.PlayClipAtPoint(m_correctPieceSound, transform.position);
                 Piece.GetComponent<Renderer>().material.color = m_successColor;
@@ -425,7 +427,10 @@ public class TutorialPuzzleController : Puzzle
             }
         }
 
-        m_busy = false;
+        if (!dialogWait)
+        {
+            m_busy = false;
+        }
 
 
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,10 @@ public class EtchTests
         Play.Frames(1, () => { Input.mousePosition = new Vector3(1000, 700, 0); Input.SetMouseButton(0, true); });
         Play.Frames(1, () => Input.mousePosition = new Vector3(1040, 700, 0));
         Assert.Equal(Color.black, Pixel(etch, burnt));
+        // Held still, the laser burns nothing away from the pointer.
+        Play.Frames(1);
+        var copy = (Texture2D)etch.GetComponent<Renderer>().material.mainTexture;
+        Assert.DoesNotContain(Color.black, Enumerable.Range(0, 64).Select(x => copy.GetPixel(x, 0)));
         Assert.Equal(Color.white, source.GetPixel(40, 55));
         Play.Frames(1, () => Input.SetMouseButton(0, false));
         Assert.Equal(Color.white, Pixel(etch, burnt));

@@ -49,7 +49,7 @@ public class GlyphTests
         Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(960, 740, 0)), out b);
         Transform piece = Object.FindObjectsOfType<Transform>().Single(t => t.CompareTag("target"));
         Assert.True(Vector3.Distance((a.point + b.point) / 2, piece.position) < 0.01f);
-        Assert.Equal(Vector3.Distance(a.point, b.point) / 2, piece.localScale.y, 3);
+        Assert.Equal(Vector3.Distance(a.point, b.point), piece.localScale.y, 3);
 
         // Right click clears the glyph.
         Play.Frames(1, () => Input.SetMouseButton(1, true), () => Input.SetMouseButton(1, false));

@@ -72,11 +72,19 @@ public class RingAndBridgeTests
         Play.Frames(320);
         Assert.Equal(Color.yellow, rings.m_topPiece.GetComponent<Renderer>().material.color);
 
+        // Fire1 held moves down one ring only.
+        Play.Frames(10, () => Input.SetButton("Fire1", true), () => Input.SetButton("Fire1", false));
+        Play.Frames(5);
+        Assert.Equal(Color.yellow, rings.m_middlePiece.GetComponent<Renderer>().material.color);
+        Assert.NotEqual(Color.yellow, rings.m_bottomPiece.GetComponent<Renderer>().material.color);
+        Nudge("Vertical", 1, 5);
+
         // Top starts two steps right: two turns left solve it; the second dialogue starts.
         Nudge("Horizontal", -1, 45);
         Assert.True(rings.m_displays[1].Running);
         Assert.Equal(45, rings.m_topPiece.transform.eulerAngles.z, 1);
         Assert.NotEqual(Color.cyan, rings.m_topPiece.GetComponent<Renderer>().material.color);
+        Play.Frames(7 * 60);
         Nudge("Horizontal", -1, 45);
         Assert.Equal(Color.cyan, rings.m_topPiece.GetComponent<Renderer>().material.color);
         Assert.Equal("Correct", GameObject.Find("One shot audio").GetComponent<AudioSource>().clip.name);

@@ -115,6 +115,7 @@ public class SlidingPuzzleTests
                 piece.m_desiredTransform = slot.transform;
                 blocks[i] = Box("Block" + i, new Vector3(-2.5f, i * 4, 20), true);
                 piece.m_block = blocks[i];
+                if (i == 0) Box("BlockAbove", new Vector3(-1.4f, 1.4f, 20), true);
                 Box("RightEdge" + i, new Vector3(2.5f, i * 4, 20), true);
                 temple.m_puzzlePieces[i] = piece;
             }
@@ -146,6 +147,12 @@ public class SlidingPuzzleTests
         Assert.InRange(first.transform.position.x, 1.4f, 1.6f);
         Play.Hold("Horizontal", -1, 120);
         Assert.True(first.m_leftMax);
+        Assert.InRange(first.transform.position.x, -1.5f, -1.3f);
+        // Leaving a second block that it touched, the block on the left still stops it.
+        Play.Hold("Vertical", 1, 30);
+        Assert.True(first.m_topMax);
+        Play.Hold("Vertical", -1, 10);
+        Play.Hold("Horizontal", -1, 30);
         Assert.InRange(first.transform.position.x, -1.5f, -1.3f);
 
         // Fire1 hands the axes to the other tile; on its slot a tile is solved and leaves.
