@@ -69,9 +69,8 @@ public class CameraController : MonoBehaviour {
 		// subclasses of it.
 		if (crosshair != null && m_state.GetType().ToString().Equals("CameraFirstPersonState") && showCrosshair) 
 		{
-			// Offsets by the full size rather than half, so the texture's lower-right corner sits
-			// at screen centre.
-			GUI.DrawTexture(new Rect(Screen.width/2 - (crosshairSize), Screen.height/2 - (crosshairSize), crosshairSize, crosshairSize), crosshair);
+			// Offsets by half the size, so the texture is centred on the screen.
+			GUI.DrawTexture(new Rect(Screen.width/2 - (crosshairSize/2), Screen.height/2 - (crosshairSize/2), crosshairSize, crosshairSize), crosshair);
 		}
     }
 

@@ -83,6 +83,13 @@ public class HandBobbingController : MonoBehaviour
 
             transform.localPosition = localPosition;    //apply changes
         }
+        else
+        {
+            // Still, the hand eases back to its midpoint over returnToRest seconds.
+            restTimer += Time.deltaTime;
+            float rest = Mathf.Clamp(restTimer / returnToRest, 0.0f, 1.0f);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(midpointX, midpointY, transform.localPosition.z), rest);
+        }
 
     }
 }

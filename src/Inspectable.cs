@@ -202,7 +202,11 @@ public class Inspectable : Interactable
         // reset.
         if (m_status == Status.Discovering && m_time < 4.0f)
         {
-            m_time += Time.deltaTime;
+            // OnGUI runs for layout and for repaint; the time counts once a frame.
+            if (Event.current.type == EventType.Repaint)
+            {
+                m_time += Time.deltaTime;
+            }
             GUIStyle GUIStyle = new GUIStyle();
             GUIStyle.alignment = TextAnchor.MiddleCenter;
             GUIStyle.normal.textColor = Color.yellow;

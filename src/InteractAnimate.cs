@@ -10,8 +10,9 @@ public class InteractAnimate : Interactable
     public string m_hoverText;
     public AudioClip m_successSound;
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         anim = GetComponent<Animator>();
     }
 

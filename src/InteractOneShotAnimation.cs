@@ -15,8 +15,9 @@ public class InteractOneShotAnimation : Interactable
     public bool m_flashback;
     public GameObject m_flashbackObject;
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         anim = GetComponent<Animator>();
     }
 

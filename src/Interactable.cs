@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public abstract class Interactable : MonoBehaviour
 {
-    public Color outlineColor = new Color(255.0f, 195.0f, 0.0f, 0.0f);
+    public Color outlineColor = new Color(1.0f, 195.0f / 255.0f, 0.0f, 0.0f);
     public float outlineSize = 0.0005f;
     protected Color transitionColor;
     protected bool glowEnabled = true;
@@ -126,9 +126,9 @@ public abstract class Interactable : MonoBehaviour
         }
 
         renderer.material.SetFloat("_Outline", outlineSize);
-        // transitionColor is shared by every running fade, so parallel fades over several
-        // renderers each write the same alpha sequence.
-        transitionColor = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.0f);
+        // Each fade keeps its own color, so parallel fades over several renderers each write the
+        // same alpha sequence.
+        Color transitionColor = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.0f);
         while (renderer.material.GetColor("_OutlineColor").a < 0.35 && fadeIn == true)
         {
             transitionColor = new Color(transitionColor.r, transitionColor.g, transitionColor.b, transitionColor.a + 0.02f);
@@ -149,7 +149,7 @@ public abstract class Interactable : MonoBehaviour
             yield break;
         }
 
-        transitionColor = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.35f);
+        Color transitionColor = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.35f);
         while (renderer.material.GetColor("_OutlineColor").a > 0.0 && fadeIn == false)
         {
             transitionColor = new Color(transitionColor.r, transitionColor.g, transitionColor.b, transitionColor.a - 0.02f);
@@ -158,6 +158,9 @@ public abstract class Interactable : MonoBehaviour
             yield return null;
         }
 
-        renderer.material.SetFloat("_Outline", 0.0f);
+        if (fadeIn == false)
+        {
+            renderer.material.SetFloat("_Outline", 0.0f);
+        }
     }
 }

@@ -51,15 +51,16 @@ public class InteractableNarrative : Interactable
     void Awake()
     {
         // Awake runs before Start, so m_view is ready when Start reads the script title.
-        m_view = m_view ?? GetComponent<DialogRenPyView>();
-        m_focus = m_focus ?? gameObject;
+        if (m_view == null) m_view = GetComponent<DialogRenPyView>();
+        if (m_focus == null) m_focus = gameObject;
         m_source = gameObject.AddComponent<AudioSource>();
         m_source.loop = true;
         m_source.playOnAwake = false;
     }
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         m_active = false;
         // The default name is the dialog script title with its digits removed, so numbered scripts
         // share one display name.

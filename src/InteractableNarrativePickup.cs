@@ -9,8 +9,9 @@ public class InteractableNarrativePickup : Interactable
 	public string m_hoverText;
 
 	// Use this for initialization
-	void Start()
+	public override void Start()
 	{
+		base.Start();
 	}
 
 	public override void Interact(PlayerController pc)

@@ -17,12 +17,14 @@ public class InteractableOutline : Interactable
     // Called when the player looks at the object
     public override void OnHoverEnter()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOutlineIn());
     }
 
     // Called when the player stops looking at the object
     public override void OnHoverExit()
     {
+        StopAllCoroutines();
         StartCoroutine(FadeOutlineOut());
     }
 
@@ -42,8 +44,7 @@ public class InteractableOutline : Interactable
         // The outline width is fixed here and ignores the outlineSize field.
         GetComponent<Renderer>().material.SetFloat("_Outline", 0.0005f);
         transitionColor = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.0f);
-        // This loop has no hover flag, so an in-fade and an out-fade that overlap both keep
-        // writing the color until one of them reaches its limit.
+        // This loop has no hover flag; a new hover state stops the fade that is still running.
         while (GetComponent<Renderer>().material.GetColor("_OutlineColor").a < 0.35)
         {
             transitionColor = new Color(transitionColor.r, transitionColor.g, transitionColor.b, transitionColor.a + 0.02f);

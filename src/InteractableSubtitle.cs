@@ -13,8 +13,9 @@ public class InteractableSubtitle : Interactable
     private bool m_played;
 
     // Use this for initialization
-    void Start()
+    public override void Start()
     {
+        base.Start();
     }
 
     public override void Interact(PlayerController pc)

@@ -28,8 +28,9 @@ public class InteractableSwitch : PuzzleInteractable
     
     public string m_fixingVariable; 
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         // Every load resets the fix flag, so it has to be set again by dialog during each session.
         DPek.Raconteur.Static.Vars[m_fixingVariable] = "False";
     }

@@ -23,8 +23,9 @@ public class InteractableTabletPuzzle : Interactable
 	}
 	
 	// Use this for initialization
-	void Start () 
+	public override void Start () 
 	{
+		base.Start();
 		m_open = false;
 	}
 	

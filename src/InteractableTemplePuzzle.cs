@@ -28,8 +28,9 @@ public class InteractableTemplePuzzle : Interactable
 	}
 	
 	// Use this for initialization
-	void Start () 
+	public override void Start () 
 	{
+		base.Start();
 		m_finished = false;
 	}
 	

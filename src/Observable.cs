@@ -35,6 +35,7 @@ public class Observable : Interactable
 	/// </summary>
 	public override void Start()
 	{
+		base.Start();
 		m_inventory = GameObject.Find("Inventory").GetComponent<Inventory>();
 	}
 

@@ -10,8 +10,9 @@ public class Pickup : Interactable
     public string m_flavorText;
     public string m_variable;
 	// Use this for initialization
-	void Start () 
+	public override void Start () 
 	{
+		base.Start();
         DPek.Raconteur.Static.Vars[m_variable] = "False";
 
 	}

@@ -43,8 +43,9 @@ public class PlayerController : MonoBehaviour
 	public bool CursorLocked
 	{
 		get { return m_cursorLocked; }
-		// The setter changes the cursor but never writes m_cursorLocked, which only Awake sets.
-		set { if (value)
+		// OnGUI keeps the cursor as the setter last left it.
+		set { m_cursorLocked = value;
+				if (value)
 				{
 					Cursor.lockState = CursorLockMode.Locked;
 					Cursor.visible = false;
@@ -97,9 +98,9 @@ public class PlayerController : MonoBehaviour
 	{
         // Looks for the CameraController on the main camera, then its children, then its parents;
         // Awake fails if none is found, because the next line uses it.
-        m_cameraController = Camera.main.GetComponent<CameraController>() ?? 
-                            Camera.main.GetComponentInChildren<CameraController>() ??
-							Camera.main.GetComponentInParent<CameraController>();
+        m_cameraController = Camera.main.GetComponent<CameraController>();
+        if (m_cameraController == null) m_cameraController = Camera.main.GetComponentInChildren<CameraController>();
+        if (m_cameraController == null) m_cameraController = Camera.main.GetComponentInParent<CameraController>();
 		m_gloveController = m_cameraController.GetComponentInChildren<GloveController>();
 		m_cursorLocked = true;
 		

@@ -23,8 +23,9 @@ public class PowerlineSwitch : Interactable
 	public PowerlineSwitch m_opposite;
 	
     // Use this for initialization
-    void Start()
+    public override void Start()
     {
+        base.Start();
         anim = GetComponent<Animator>();
         DPek.Raconteur.Static.Vars[m_variable] = "False";
     

@@ -56,7 +56,7 @@ public class SettingsManager
             // same.
             if(value == true)
             {
-                DPek.Raconteur.Static.Vars.Add("setting-inverted", "True");
+                DPek.Raconteur.Static.Vars["setting-inverted"] = "True";
             }
             else
             {
@@ -85,7 +85,7 @@ public class SettingsManager
         {
             if(value == true)
             {
-                DPek.Raconteur.Static.Vars.Add("setting-dyslexic", "True");
+                DPek.Raconteur.Static.Vars["setting-dyslexic"] = "True";
             }
             else
             {
@@ -113,7 +113,7 @@ public class SettingsManager
         {
             if(value == true)
             {
-                DPek.Raconteur.Static.Vars.Add("setting-usingController", "True");
+                DPek.Raconteur.Static.Vars["setting-usingController"] = "True";
             }
             else
             {

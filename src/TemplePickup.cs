@@ -12,8 +12,9 @@ public class TemplePickup : Interactable
     public ShrineInteractable shrine;
     public int index;
 // Use this for initialization
-    void Start () 
+    public override void Start () 
     {
+        base.Start();
         DPek.Raconteur.Static.Vars[m_variable] = "False";
 
     }

@@ -254,6 +254,15 @@ namespace UnityEngine
         public GUIStyle label = new GUIStyle();
     }
 
+    public enum EventType { Repaint = 7, Layout = 8 }
+
+    /// <summary>The GUI event being handled: the stand-in runs one OnGUI pass a frame, a repaint.</summary>
+    public class Event
+    {
+        public EventType type = EventType.Repaint;
+        public static Event current { get; } = new Event();
+    }
+
     public static class GUI
     {
         public static Color color = Color.white;

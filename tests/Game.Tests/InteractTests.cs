@@ -59,6 +59,12 @@ public class InteractTests
             hitbox.transform.localPosition = new Vector3(0, 0, -1);
             hitbox.AddComponent<BoxCollider>();
         });
+        // Turned away before the fade-in ends, the outline fades out all the same.
+        Play.Frames(5);
+        Play.Hold("Camera X", 2, 15);
+        Play.Frames(30);
+        Assert.True(Outline(statue) <= 0);
+        Play.Hold("Camera X", -2, 15);
         Play.Frames(30);
         Assert.Contains("Old Statue", Play.Texts);
         Assert.InRange(Outline(statue), 0.35f, 0.37f);

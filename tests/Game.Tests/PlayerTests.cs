@@ -81,6 +81,10 @@ public class PlayerTests
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Play.Frames(1, () => Input.SetKey(KeyCode.Z, true), () => Input.SetKey(KeyCode.Z, false));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Play.Player.Locked = false;
+        Play.Player.CursorLocked = false;
+        Play.Frames(1);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
         Assert.Contains(Engine.Drawn, d => d.Texture != null && d.Texture.name == "Crosshair");
         CameraController.SetState(new CameraFocusState(new CameraNode()));

@@ -16,6 +16,7 @@ public class SettingsTests
         var fonts = Object.FindObjectOfType<FontManager>();
         Assert.Equal("Title", fonts.TitleFont.name);
         SettingsManager.Dyslexic = true;
+        SettingsManager.Dyslexic = true;
         Assert.Equal("Dyslexic", fonts.TitleFont.name);
         Assert.Equal("Dyslexic", fonts.WrittenFont.name);
     }
@@ -29,6 +30,8 @@ public class SettingsTests
         Application.LoadLevel("MainMenu");
         Play.Frames(2);
         Assert.True(SettingsManager.UsingController);
+        Application.LoadLevel("MainMenu");
+        Play.Frames(2);
 
         Play.Press("Fire1");
         Play.Frames(70);
@@ -43,6 +46,7 @@ public class SettingsTests
         Play.Hold("Camera Y", 1, 1);
         Assert.Equal(357, camera.localEulerAngles.x, 2);
 
+        SettingsManager.Inverted = true;
         SettingsManager.Inverted = true;
         Play.Hold("Camera Y", 1, 2);
         Assert.Equal(3, camera.localEulerAngles.x, 2);
