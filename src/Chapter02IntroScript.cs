@@ -85,6 +85,7 @@ public class Chapter02IntroScript : MonoBehaviour
         // Replaces the texture made in Awake, so the fade always begins from opaque black even if
         // something else changed it.
         Color currentColor = new Color(0.0f, 0.0f, 0.0f, 1f);
+        Destroy(m_fadeTexture);
         m_fadeTexture = new Texture2D(1, 1);
         m_fadeTexture.SetPixel(0, 0, currentColor);
         m_fadeTexture.Apply();

@@ -23,8 +23,8 @@ public class CinematicBars : MonoBehaviour
 		set 
 		{ 
 			m_barsOn = value;
-			// Each set starts a new coroutine; overlapping ones all write the same offset until
-			// the last finishes.
+			// Each set stops a slide still running, so only the newest one writes the offset.
+			StopAllCoroutines();
 			StartCoroutine(TrackBars());
 		}
 	}

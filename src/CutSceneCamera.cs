@@ -75,7 +75,8 @@ public class CutSceneCamera : MonoBehaviour {
 
 		m_tex = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 
-
+		// The first frame is drawn at the alpha the fade stands at, not the colour's own.
+		fadeOutColor.a = Mathf.Clamp(m_time / finishDelay * 1.05f, 0f, 1f);
 		m_tex.SetPixel(0, 0, fadeOutColor);
 		m_tex.Apply();
 

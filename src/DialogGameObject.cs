@@ -33,8 +33,8 @@ public class DialogGameObject : MonoBehaviour
 
     float m_fadein;
     /// <summary>
-    /// Null means no fade-out requested; a negative value means the fade-out finished and the
-    /// object is destroyed.
+    /// Null means no fade-out requested; zero or below means the fade-out finished and the object
+    /// is destroyed.
     /// </summary>
     float? m_fadeout;
 
@@ -134,7 +134,7 @@ public class DialogGameObject : MonoBehaviour
 
     void Update()
     {
-        if (m_fadeout != null && m_fadeout < 0)
+        if (m_fadeout != null && m_fadeout <= 0)
         {
             Destroy(gameObject);
         }

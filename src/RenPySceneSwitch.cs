@@ -86,6 +86,7 @@ public class RenPySceneSwitch : MonoBehaviour
 	IEnumerator ExitSequence()
 	{
 		Color currentColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);
+		Destroy(m_fadeTexture);
 		m_fadeTexture = new Texture2D(1,1);
 		m_fadeTexture.SetPixel(0, 0, currentColor);
 		m_fadeTexture.Apply();

@@ -22,9 +22,10 @@ public class SceneSwitch : MonoBehaviour {
 		// Draws every GUI pass, so the inspector colour's alpha is visible from the start.
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tex);
 
-		// OnGUI can run several times per frame, and repeated presses start further coroutines
-		// that share m_time.
+		// OnGUI can run several times per frame, and a press may come again: each one restarts
+		// the single fade, which goes on from m_time.
 		if (Input.GetKeyDown(KeyCode.U)) {
+			StopAllCoroutines();
 			StartCoroutine(GoToLevel());
 		}
 	}

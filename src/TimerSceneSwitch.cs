@@ -46,6 +46,7 @@ public class TimerSceneSwitch : MonoBehaviour {
 
 	IEnumerator ExitSequence() {
 		Color color = new Color(0, 0, 0, 0);
+		Destroy(m_fadeTexture);
 		m_fadeTexture = new Texture2D(1, 1);
 		m_fadeTexture.SetPixel(0, 0, color);
 		m_fadeTexture.Apply();

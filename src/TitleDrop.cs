@@ -15,6 +15,7 @@ public class TitleDrop : MonoBehaviour
     public string m_text;
     
     private float m_alpha;
+    private AudioSource m_source;
     
     private FontManager m_fontManager;
     
@@ -40,8 +41,12 @@ public class TitleDrop : MonoBehaviour
     
     private IEnumerator DoTitleDrop()
     {
-        // Each call adds another AudioSource to this object.
-        AudioSource source = gameObject.AddComponent<AudioSource>();
+        // The first call adds an AudioSource to this object; later calls reuse it.
+        if (m_source == null)
+        {
+            m_source = gameObject.AddComponent<AudioSource>();
+        }
+        AudioSource source = m_source;
         source.outputAudioMixerGroup = m_output;
         
         source.PlayOneShot(m_clip);

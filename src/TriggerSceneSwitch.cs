@@ -21,6 +21,8 @@ public class TriggerSceneSwitch : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		if (other.tag.Equals("Player")) {
+			// The zone goes once it is entered, so the fade and the load run once.
+			GetComponent<Collider>().enabled = false;
 			// The dialogue controller is optional here.
 			if (GetComponent<RenPyController>() != null) {
 				GetComponent<RenPyController>().StartDialog();

@@ -55,6 +55,7 @@ public class TutorialIntroScript : MonoBehaviour {
 	IEnumerator ExitSequence() {
 		// BLACK FADE GUI
 		Color color = new Color(0f, 0f, 0f, 1f);
+		Destroy(m_fadeTexture);
 		m_fadeTexture = new Texture2D(1, 1);
 		m_fadeTexture.SetPixel(0, 0, color);
 		m_fadeTexture.Apply();

@@ -43,6 +43,8 @@ public class TutorialOutroScript : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider col)
 	{
+		// The trigger goes once entered, so the sequence runs once.
+		GetComponent<Collider>().enabled = false;
 		StartExit();
 	}
 	
@@ -78,6 +80,7 @@ public class TutorialOutroScript : MonoBehaviour {
 	IEnumerator ExitSequence()
 	{
 		Color color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
+		Destroy(m_fadeTexture);
 		m_fadeTexture = new Texture2D(1, 1);
 		m_fadeTexture.SetPixel(0, 0, color);
 		m_fadeTexture.Apply();

@@ -74,6 +74,7 @@ public class VariableOutro : MonoBehaviour {
 	IEnumerator ExitSequence()
 	{
 		Color color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
+		Destroy(m_fadeTexture);
 		m_fadeTexture = new Texture2D(1, 1);
 		m_fadeTexture.SetPixel(0, 0, color);
 		m_fadeTexture.Apply();

@@ -67,6 +67,10 @@ g ""Look over there.""
 $ guide_camera = ""Ledge""
 $ guide_anim = ""Point""
 g ""The ledge.""
+g ""The river.""
+g ""The bridge.""
+g ""The gate.""
+g ""The road.""
 ") { name = "Guide" };
         guide.m_animator = guide.gameObject.AddComponent<Animator>();
         GameObject nodes = Play.Build("Nodes", go =>
@@ -75,6 +79,7 @@ g ""The ledge.""
             ledge.transform.parent = go.transform;
             ledge.transform.position = new Vector3(5, 3, 3);
             ledge.AddComponent<DialogPlacement>().m_width = 0.5f;
+            ledge.GetComponent<DialogPlacement>().m_height = 0.1f;
             CameraNodeObject node = ledge.AddComponent<CameraNodeObject>();
             node.m_target = guide.transform;
             node.m_snap = true;
@@ -90,6 +95,12 @@ g ""The ledge.""
         Assert.Equal(new Vector3(5, 3, 3), Play.Player.CameraController.transform.position);
         Assert.Equal(new[] { "play:Point" }, guide.m_animator.Calls);
         Assert.Equal(Screen.width / 2, guide.m_view.m_drawRect.width);
+
+        // Lines that rose above a short view go too when the talk ends.
+        for (int i = 0; i < 5; i++) { Play.Press("Fire1"); Play.Frames(60); }
+        Assert.False(Play.Player.Locked);
+        Play.Frames(150);
+        Assert.Equal(0, Play.Count("DialogGameObject"));
     }
 
     [Fact]
