@@ -82,15 +82,15 @@ public abstract class Interactable : MonoBehaviour
     }
 
     /// <summary>
-    /// Restarts the fade-in when the outline is below full alpha, for example after a fade-out ran
-    /// while the object was still hovered. This only happens when this object has its own outlined
-    /// renderer.
+    /// Restarts the fade-in when the outline is below full alpha after a fade-out ran while the
+    /// object was still hovered; a fade-in still running is left to finish. This only happens when
+    /// this object has its own outlined renderer.
     /// </summary>
     public virtual void OnHover()
     {
         if (currentRenderer != null)
         {
-            if (GetComponent<Renderer>().material.GetColor("_OutlineColor").a < 0.35)
+            if (GetComponent<Renderer>().material.GetColor("_OutlineColor").a < 0.35 && fadeIn == false)
             {
                 OnHoverEnter();
             }

@@ -254,7 +254,7 @@ namespace UnityEngine
         public GUIStyle label = new GUIStyle();
     }
 
-    public enum EventType { Repaint = 7, Layout = 8 }
+    public enum EventType { Repaint }
 
     /// <summary>The GUI event being handled: the stand-in runs one OnGUI pass a frame, a repaint.</summary>
     public class Event

@@ -19,7 +19,10 @@ public class InteractTests
             lever = c.gameObject.AddComponent<Animator>();
             lever.enabled = false;
         });
-        Play.Frames(30);
+        // The outline fades in by 0.02 a frame, once, however long it is looked at.
+        Play.Frames(9);
+        Assert.InRange(Outline(crank), 0.17f, 0.19f);
+        Play.Frames(21);
         Assert.Contains("Turn the crank", Play.Texts);
         Assert.InRange(Outline(crank), 0.35f, 0.37f);
 
