@@ -50,7 +50,7 @@ public class BridgePuzzleController : MonoBehaviour {
 
 	private void FixedUpdate() {
 		// If we stop receiving input, we stop the busy wait.
-		if( Input.GetAxisRaw("Vertical") == 0 || -Input.GetAxisRaw("Vertical") == previousAxis) {
+		if( Input.GetAxisRaw("Vertical") == 0 && Input.GetAxis("Fire1") == 0 || -Input.GetAxisRaw("Vertical") == previousAxis) {
 			m_controllerBusy = false;
 		}
 		// Both m_busy (timed cooldown) and m_controllerBusy (held input) must be clear before the

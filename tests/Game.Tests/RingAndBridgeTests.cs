@@ -169,6 +169,11 @@ public class RingAndBridgeTests
         Assert.Equal(first.m_desiredTransform.position, first.transform.position);
         Assert.Equal(1, bridge.m_successPieces);
 
+        // Fire1 held steps back once; the vertical axis steps up.
+        Play.Frames(20, () => Input.SetButton("Fire1", true), () => Input.SetButton("Fire1", false));
+        Play.Frames(20);
+        Assert.True(second.m_active);
+        Nudge("Vertical", 1, 20);
         Nudge("Vertical", 1, 20);
         Assert.True(second.m_active);
         HoldUntil("Horizontal", 1, () => cutscene.activeSelf);
