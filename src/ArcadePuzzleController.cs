@@ -26,7 +26,7 @@ public class ArcadePuzzleController : Puzzle {
 	public override void StartPuzzle()
 	{
 		// Sets a dialogue variable when the puzzle begins.
-		DPek.Raconteur.Static.Vars.Add("ecstasy3", "on");
+		DPek.Raconteur.Static.Vars["ecstasy3"] = "on";
 		m_camController = FindObjectOfType<CameraController>();
 		for (int i = 0; i < m_puzzlePieces.Length; i++) 
 		{

@@ -28,7 +28,7 @@ public class TemplePuzzleController : Puzzle {
 
 	public override void StartPuzzle() {
 		// Sets a story variable that dialogue scripts can check after the puzzle starts.
-		DPek.Raconteur.Static.Vars.Add( "luddite2" , "on" );
+		DPek.Raconteur.Static.Vars[ "luddite2" ] = "on";
 		m_camController = FindObjectOfType<CameraController>();
 		for( int i = 0; i < m_templePieces.Count; i++ ) {
 			m_templePieces[i].GetComponent<TemplePuzzlePiece>().enabled=true;

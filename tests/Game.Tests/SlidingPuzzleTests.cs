@@ -48,6 +48,8 @@ public class SlidingPuzzleTests
         });
         ArcadePuzzlePiece first = arcade.m_puzzlePieces[0], second = arcade.m_puzzlePieces[1];
         Static.Vars["ecstasy_talked"] = "False";
+        // As after a start before the level was loaded again.
+        Static.Vars["ecstasy3"] = "off";
         Play.Frames(2);
         Play.Press("Fire1");
         Assert.False(Play.Player.Locked);
@@ -131,6 +133,7 @@ public class SlidingPuzzleTests
         });
         TemplePuzzlePiece first = temple.m_puzzlePieces[0], second = temple.m_puzzlePieces[1];
         Static.Vars["luddite_started"] = "False";
+        Static.Vars["luddite2"] = "off";
         Play.Frames(2);
         Play.Press("Fire1");
         Assert.False(Play.Player.Locked);
