@@ -67,7 +67,7 @@ public class DialogRenPyView : MonoBehaviour
 
     void Awake()
     {
-        m_controller = m_controller ?? GetComponent<RenPyController>();
+        if (m_controller == null) m_controller = GetComponent<RenPyController>();
 
         m_fontSettings = GameObject.FindGameObjectWithTag("Settings").GetComponent<FontManager>();
         m_style = new GUIStyle();

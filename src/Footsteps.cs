@@ -56,13 +56,15 @@ public class Footsteps : MonoBehaviour
     {
         // Objects without a FootstepBank leave the current surface in place, so walking over plain
         // colliders keeps the last sound.
-        bank = col.gameObject.GetComponent<FootstepBank>() ?? bank; //sets bank to the new bank object
+        FootstepBank surface = col.gameObject.GetComponent<FootstepBank>();
+        if (surface != null) bank = surface; //sets bank to the new bank object
         //walking audio linked in player prefab
         //choose the surface that you walk on,,sets bank
     }
 
     void OnCollisionEnter(Collision col)
     {
-        bank = col.gameObject.GetComponent<FootstepBank>() ?? bank;
+        FootstepBank surface = col.gameObject.GetComponent<FootstepBank>();
+        if (surface != null) bank = surface;
     }
 }
