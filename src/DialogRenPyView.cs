@@ -248,13 +248,15 @@ public class DialogRenPyView : MonoBehaviour
         GUI.depth = m_guiDepth;
         DrawDivider(m_drawRect.x + m_drawRect.width / 2, m_drawRect.y, m_drawRect.height);
 
+        // OnGUI runs for layout and for repaint; the divider fades once a frame.
+        float fade = Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
         if (!m_controller.Running || m_controller.GetCurrentStatement() == null)
         {
-            m_dividerAlpha = Mathf.Clamp(m_dividerAlpha - Time.deltaTime, 0, 1);
+            m_dividerAlpha = Mathf.Clamp(m_dividerAlpha - fade, 0, 1);
             return;
         }
 
-        m_dividerAlpha = Mathf.Clamp(m_dividerAlpha + Time.deltaTime, 0, 1);
+        m_dividerAlpha = Mathf.Clamp(m_dividerAlpha + fade, 0, 1);
 
         m_inHitbox = false;
 
