@@ -74,7 +74,9 @@ public class TemplePuzzlePieceHelper : MonoBehaviour {
 			GetComponentInParent<TemplePuzzlePiece>().m_leftMax = false;
 			GetComponentInParent<TemplePuzzlePiece>().m_topMax = false;
 			GetComponentInParent<TemplePuzzlePiece>().m_bottomMax = false;
-			foreach( Vector2 move in m_blocks.Values ) {
+			foreach( KeyValuePair<Collider, Vector2> block in m_blocks ) {
+				// A block taken away by a solved piece sends no exit; only blocks still there count.
+				Vector2 move = block.Key.gameObject.activeInHierarchy ? block.Value : Vector2.zero;
 				GetComponentInParent<TemplePuzzlePiece>().m_rightMax |= move.x > 0;
 				GetComponentInParent<TemplePuzzlePiece>().m_leftMax |= move.x < 0;
 				GetComponentInParent<TemplePuzzlePiece>().m_topMax |= move.y > 0;
