@@ -22,9 +22,6 @@ public abstract class Interactable : MonoBehaviour
 
     public virtual void Start()
     {
-        // Start from the fully faded-in alpha so a fade-out before any fade-in begins at 0.35.
-        transitionColor = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.35f);
-
         currentRenderer = GetComponent<Renderer>();
         if (currentRenderer != null)
         {
