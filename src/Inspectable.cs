@@ -67,7 +67,7 @@ public class Inspectable : Interactable
             target.transform.localPosition = Vector3.zero + m_camController
                 .GetComponent<Interact>().offset;
 
-            m_oldLayer = (LayerMask)this.gameObject.layer;
+            m_oldLayer = this.gameObject.layer;
 
             m_positionTime = m_camController
                 .GetComponent<Interact>().positionTime;
@@ -207,15 +207,15 @@ public class Inspectable : Interactable
             {
                 m_time += Time.deltaTime;
             }
-            GUIStyle GUIStyle = new GUIStyle();
-            GUIStyle.alignment = TextAnchor.MiddleCenter;
-            GUIStyle.normal.textColor = Color.yellow;
-            GUIStyle.font = m_inventory.m_font;
-            GUIStyle.fontSize = 20;
+            GUIStyle style = new GUIStyle();
+            style.alignment = TextAnchor.MiddleCenter;
+            style.normal.textColor = Color.yellow;
+            style.font = m_inventory.m_font;
+            style.fontSize = 20;
 
             // styling
-            GUIStyle.wordWrap = true;
-            GUIStyle.alignment = TextAnchor.MiddleCenter;
+            style.wordWrap = true;
+            style.alignment = TextAnchor.MiddleCenter;
 
             // layout
             float height = 200;
@@ -225,7 +225,7 @@ public class Inspectable : Interactable
                 Screen.width, height);
 
             // invoke draws the text.
-            GUI.Label(range, m_inventory.DiscoverItem(this.name), GUIStyle);
+            GUI.Label(range, m_inventory.DiscoverItem(this.name), style);
         }
     }
 

@@ -21,8 +21,8 @@ public class Interact : MonoBehaviour
 
     void Awake()
     {
-        GameObject m_player = GameObject.FindGameObjectWithTag("Player");
-        m_playerController = m_player.GetComponent<PlayerController>();
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        m_playerController = player.GetComponent<PlayerController>();
     }
 
     void Update()
@@ -36,12 +36,12 @@ public class Interact : MonoBehaviour
             forward;
         RaycastHit rch;
 
-        bool m_leftClicked = Input.GetButtonDown("Fire1");
+        bool leftClicked = Input.GetButtonDown("Fire1");
 
         bool rayCastHit = 
             Physics.Raycast(transform.position, direction, 
             out rch, float.PositiveInfinity, 
-            (int)layerMask);
+            layerMask);
         bool resetInteractable = false;
 
         if (rayCastHit)
@@ -88,7 +88,7 @@ public class Interact : MonoBehaviour
                     }
 
                     // While they ARE looking at this particular object.
-                    if (m_leftClicked)
+                    if (leftClicked)
                     {
                         // Handle pickup objects separately, as they may need
                         // a different sound.
@@ -97,17 +97,17 @@ public class Interact : MonoBehaviour
                             m_hoveredInteractable.GetType().IsSubclassOf
                             (typeof(Inspectable)))
                         {
-                            AudioClip a = null;
+                            AudioClip dropSound = null;
 
                             // if dropSound found, else default to none.
                             if (dropSounds.Length > 0)
                             {
-                                a = dropSounds[Random.
+                                dropSound = dropSounds[Random.
                                     Range(0, dropSounds.Length)];
                             }
 
                             m_hoveredInteractable.Interact(m_playerController, 
-                                a);
+                                dropSound);
 
                         } else
                         {
@@ -157,15 +157,15 @@ public class Interact : MonoBehaviour
             return;
         }
 
-        GUIStyle GUIStyle = new GUIStyle();
-        GUIStyle.alignment = TextAnchor.MiddleCenter;
-        GUIStyle.normal.textColor = Color.white;
-        GUIStyle.font = m_font;
-        GUIStyle.fontSize = 20;
+        GUIStyle style = new GUIStyle();
+        style.alignment = TextAnchor.MiddleCenter;
+        style.normal.textColor = Color.white;
+        style.font = m_font;
+        style.fontSize = 20;
 
         // styling
-        GUIStyle.wordWrap = true;
-        GUIStyle.alignment = TextAnchor.MiddleCenter;
+        style.wordWrap = true;
+        style.alignment = TextAnchor.MiddleCenter;
 
         // layout
         float height = 200;
@@ -175,6 +175,6 @@ public class Interact : MonoBehaviour
             Screen.width, height);
 
         // invoke draws the text.
-        GUI.Label(range, m_hoveredInteractable.GetHoverText(), GUIStyle);
+        GUI.Label(range, m_hoveredInteractable.GetHoverText(), style);
     }
 }
