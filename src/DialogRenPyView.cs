@@ -272,12 +272,12 @@ public class DialogRenPyView : MonoBehaviour
                     arrowRect.width = 16;
                     arrowRect.y = arrowRect.y + arrowRect.height;
                     arrowRect.height = 14;
-                    Color temp1 = GUI.color;
-                    Color temp2 = GUI.color;
-                    temp2.a = a;
-                    GUI.color = temp2;
+                    Color oldColor = GUI.color;
+                    Color arrowColor = GUI.color;
+                    arrowColor.a = a;
+                    GUI.color = arrowColor;
                     GUI.DrawTexture(arrowRect, m_downArrowTexture, ScaleMode.StretchToFill);
-                    GUI.color = temp1;
+                    GUI.color = oldColor;
                 }
                 break;
             case RenPyStatementType.Menu:
@@ -440,14 +440,14 @@ public class DialogRenPyView : MonoBehaviour
         ScaleMode scaleMode = ScaleMode.StretchToFill;
         float thickness = 8;
 
-        Color temp = GUI.color;
+        Color oldColor = GUI.color;
         Color transparentColor = GUI.color;
         transparentColor.a = m_dividerAlpha;
         GUI.color = transparentColor;
         GUI.DrawTexture(new Rect(x - thickness / 2, y, thickness, height - thickness), m_middleTexture, scaleMode);
         GUI.DrawTexture(new Rect(x - thickness / 2, y + height - thickness, thickness, thickness), m_bottomTexture, scaleMode);
 
-        GUI.color = temp;
+        GUI.color = oldColor;
     }
 
     public void SetPlacement(DialogPlacement placement)

@@ -146,12 +146,12 @@ public class Etch : MonoBehaviour {
     /// <returns></returns>
     public Vector3[] StopAndStartPoints()
     {
-        Vector3[] vector = new Vector3[2];
+        Vector3[] points = new Vector3[2];
 
-        vector[0] = startPoint;
-        vector[1] = endPoint;
+        points[0] = startPoint;
+        points[1] = endPoint;
 
 
-        return vector;
+        return points;
     }
 }

@@ -54,8 +54,8 @@ public class GloveController : MonoBehaviour
 
     void Update()
     {
-        float visibility = (HideRight) ? 0 : 1;
-        float visibility2 = (HideLeft) ? 0 : 1;
+        float rightVisibility = (HideRight) ? 0 : 1;
+        float leftVisibility = (HideLeft) ? 0 : 1;
 
 
         // A rate of 2 per second: at 60 fps each frame closes about 3% of the remaining gap, which
@@ -66,8 +66,8 @@ public class GloveController : MonoBehaviour
         speed = Mathf.Min(speed, 1.0f);
 
         // Transition the glove visibility
-        m_rightVisible = Mathf.Lerp(m_rightVisible, visibility, speed);
-		m_leftVisible = Mathf.Lerp (m_leftVisible, visibility2, speed);
+        m_rightVisible = Mathf.Lerp(m_rightVisible, rightVisibility, speed);
+		m_leftVisible = Mathf.Lerp (m_leftVisible, leftVisibility, speed);
 
         // Move hand slightly up and down
         Vector3 offset = new Vector3(0, -0.5f, -0.2f);

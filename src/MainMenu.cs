@@ -67,10 +67,10 @@ public class MainMenu : MonoBehaviour {
 	
 		PrepareMainMenu();
 		
-		m_padding = new Texture2D(1, 1);
+		m_backdrop = new Texture2D(1, 1);
 		
-		m_padding.SetPixel(0, 0, Color.black);
-		m_padding.Apply();
+		m_backdrop.SetPixel(0, 0, Color.black);
+		m_backdrop.Apply();
 		
 		m_fadeTexture = new Texture2D(1, 1);
 		
@@ -180,11 +180,11 @@ public class MainMenu : MonoBehaviour {
                 optionStyle.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 0.5f);
             }
 
-            string str = m_options[i].First;
+            string label = m_options[i].First;
 
             Rect wordRect = new Rect(0, 0, 0, lineHeight);
 
-            Vector2 wordSize = optionStyle.CalcSize(new GUIContent(str));
+            Vector2 wordSize = optionStyle.CalcSize(new GUIContent(label));
             wordRect.width = wordSize.x;
             wordRect.x = Screen.width - pad - wordRect.width;
 
@@ -192,7 +192,7 @@ public class MainMenu : MonoBehaviour {
             // is at y = 1020 and option 1 at y = 960.
             wordRect.y = Screen.height - (pad + lineHeight) * (i + 1);
 
-            GUI.Label(wordRect, str, optionStyle);
+            GUI.Label(wordRect, label, optionStyle);
 			
 			if (m_transitioning == false)
 			{
@@ -233,13 +233,13 @@ public class MainMenu : MonoBehaviour {
         {
 			GUI.color = m_guiColor;
 			
-			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_padding);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_backdrop);
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_fadeTexture, ScaleMode.ScaleAndCrop);
         }
     }
 	
 	Texture2D m_fadeTexture;
-	Texture2D m_padding;
+	Texture2D m_backdrop;
 	
 	/// <summary>
 	/// With showControls, the overlay fades in and audio fades out over one second, then the

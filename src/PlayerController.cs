@@ -211,18 +211,18 @@ public class PlayerController : MonoBehaviour
         // Handling maximum walk speed
         // v.y is not taken into account for this, so you will fly downwards like crazy
         // but will not be able to move faster horizontally
-        Vector3 b = GetComponent<Rigidbody>().velocity;
+        Vector3 horizontalVelocity = GetComponent<Rigidbody>().velocity;
         
         // Only horizontal speed is capped, so falling and jumping keep their vertical speed.
-        b.y = 0;
+        horizontalVelocity.y = 0;
 
-        if (b.magnitude > m_maxSpeed)
+        if (horizontalVelocity.magnitude > m_maxSpeed)
         {
-            b = b.normalized * m_maxSpeed;
-            b.y = GetComponent<Rigidbody>().velocity.y;
+            horizontalVelocity = horizontalVelocity.normalized * m_maxSpeed;
+            horizontalVelocity.y = GetComponent<Rigidbody>().velocity.y;
 
             // Re-apply the new capped velocity
-            GetComponent<Rigidbody>().velocity = b;
+            GetComponent<Rigidbody>().velocity = horizontalVelocity;
         }
        
     }
