@@ -9,13 +9,13 @@ public class CameraSelector : MonoBehaviour
     public GameObject[] cameras;
     public GameObject player;
 
-    Vector3 OFFset = new Vector3(0, 0.5f, 0);
+    Vector3 OFFSET = new Vector3(0, 0.5f, 0);
 // Use this for initialization
     void Start () 
     {
         // GetInt returns 0 when the key is missing, so this line and the fallback below both use
         // camera 0 in that case.
-        player.transform.position = cameras[PlayerPrefs.GetInt("Camera")].transform.GetChild(0).position - OFFset;
+        player.transform.position = cameras[PlayerPrefs.GetInt("Camera")].transform.GetChild(0).position - OFFSET;
         if (PlayerPrefs.HasKey("Camera"))
         {
             cameras[PlayerPrefs.GetInt("Camera")].SetActive(true);

@@ -68,7 +68,7 @@ public class Chapter02IntroScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Raises the GU event.
+    /// Raises the GUI event.
     /// </summary>
     void OnGUI()
     {

@@ -17,8 +17,8 @@ public class RenPySceneSwitch : MonoBehaviour
 	// Awake
 	void Awake()
 	{	
-		GameObject tag = GameObject.FindGameObjectWithTag("Settings");
-		m_fontManager = tag.GetComponent<FontManager>();
+		GameObject settings = GameObject.FindGameObjectWithTag("Settings");
+		m_fontManager = settings.GetComponent<FontManager>();
 
 		//This is the color that the screen fades from.
 		Color startColor = new Color(0.0f, 0.0f, 0.0f, 0.0f);
@@ -54,7 +54,7 @@ public class RenPySceneSwitch : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Raises the GU event.
+	/// Raises the GUI event.
 	/// </summary>
 	void OnGUI()
 	{
@@ -63,16 +63,16 @@ public class RenPySceneSwitch : MonoBehaviour
 
 		if (m_thankyou)
 		{
-			GUIStyle credistYou = new GUIStyle();
-			credistYou.font = m_fontManager.WrittenFont;
-			credistYou.normal.textColor = new Color (1, 1, 1, 1);
-			credistYou.fontSize = SettingsManager.TitleSize;
+			GUIStyle style = new GUIStyle();
+			style.font = m_fontManager.WrittenFont;
+			style.normal.textColor = new Color (1, 1, 1, 1);
+			style.fontSize = SettingsManager.TitleSize;
 
-			credistYou.alignment = TextAnchor.MiddleCenter;
+			style.alignment = TextAnchor.MiddleCenter;
 			
 			Rect page = new Rect(0, 0, Screen.width, Screen.height * 2/3);
 			
-			GUI.Label(page, "Thank you for playing!", credistYou);
+			GUI.Label(page, "Thank you for playing!", style);
 		}
 
 
