@@ -38,12 +38,12 @@ public class BridgePuzzleController : MonoBehaviour {
 			m_controllerBusy = false;
 			StartCoroutine( DialogWait() );
 
-			CameraNode focusState = new CameraNode();
-			focusState.Focus = focus.transform.position;
-			focusState.FocusSpeed = focusSpeed;
+			CameraNode focusNode = new CameraNode();
+			focusNode.Focus = focus.transform.position;
+			focusNode.FocusSpeed = focusSpeed;
 
-			focusState.Move = focusPosition.position;
-			m_camController.SetState( new CameraFocusState( focusState ) );
+			focusNode.Move = focusPosition.position;
+			m_camController.SetState( new CameraFocusState( focusNode ) );
 
 		}
 	}
@@ -55,7 +55,7 @@ public class BridgePuzzleController : MonoBehaviour {
 		}
 		// Both m_busy (timed cooldown) and m_controllerBusy (held input) must be clear before the
 		// selection can move.
-		if(m_active && !m_busy && !m_controllerBusy && !m_busy) {
+		if(m_active && !m_busy && !m_controllerBusy) {
 			if( Input.GetAxisRaw( "Vertical" ) > 0 ) {
 				m_controllerBusy = true;
 				previousAxis = 1;
@@ -156,10 +156,10 @@ public class BridgePuzzleController : MonoBehaviour {
 		m_view.m_display = m_displays[1];
 
 		// Give the player brief slow control over the character.
-		PlayerController.SpeedMode temp = player.TargetSpeedMode;
+		PlayerController.SpeedMode previousSpeedMode = player.TargetSpeedMode;
 		player.TargetSpeedMode = PlayerController.SpeedMode.SLOW;
 		yield return new WaitForSeconds( 5f );
 		// Restores whatever speed mode was set before, not a fixed default.
-		player.TargetSpeedMode = temp;
+		player.TargetSpeedMode = previousSpeedMode;
 	}
 }

@@ -132,11 +132,11 @@ public class DoorPuzzle : Interactable {
 
 		Debug.Log( "Setting up util things. The distance to our target is : " + m_Distance );
 
-		CameraNode focusState = new CameraNode();
-		focusState.Focus = etchPuzzle[currentEtchPuzzle].focus.transform.position;
-		focusState.FocusSpeed = .7f;
+		CameraNode focusNode = new CameraNode();
+		focusNode.Focus = etchPuzzle[currentEtchPuzzle].focus.transform.position;
+		focusNode.FocusSpeed = .7f;
 
-		CameraFocusState focusCommand = new CameraFocusState( focusState );
+		CameraFocusState focusCommand = new CameraFocusState( focusNode );
 		playerController.CameraController.SetState( focusCommand );
 
 		m_inPlace = false;

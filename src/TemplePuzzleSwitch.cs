@@ -19,11 +19,11 @@ public class TemplePuzzleSwitch : PuzzleInteractable {
 			pc.Locked = true;
 			AudioSource.PlayClipAtPoint( m_soundEffect, transform.position );
 			m_animator.enabled = true;
-			CameraNode focusState = new CameraNode();
-			focusState.Focus = m_focus.transform.position;
-			focusState.Move = m_focusAngle.transform.position;
-			focusState.FocusSpeed = m_focusSpeed;
-			m_camera.SetState( new CameraFocusState( focusState ) );
+			CameraNode focusNode = new CameraNode();
+			focusNode.Focus = m_focus.transform.position;
+			focusNode.Move = m_focusAngle.transform.position;
+			focusNode.FocusSpeed = m_focusSpeed;
+			m_camera.SetState( new CameraFocusState( focusNode ) );
 			StartCoroutine( WaitStart() );
 		}
 

@@ -71,9 +71,7 @@ public class TutorialOutroScript : MonoBehaviour {
 	
 	public void StartExit()
 	{
-		PlayerController.SpeedMode slow = PlayerController.SpeedMode.SLOW;
-		
-		m_player.TargetSpeedMode = slow;
+		m_player.TargetSpeedMode = PlayerController.SpeedMode.SLOW;
 		StartCoroutine(ExitSequence());
 	}
 	

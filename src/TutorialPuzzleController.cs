@@ -86,13 +86,12 @@ public class TutorialPuzzleController : Puzzle
 
             GameObject.Find("Player").GetComponent<PlayerController>().Locked = true;
             m_camController = FindObjectOfType<CameraController>();
-            CameraNode m_node = new CameraNode
+            CameraNode node = new CameraNode
             {
                 Focus = focus.transform.position,
                 FocusSpeed = focusSpeed
             };
-            CameraFocusState temp = new CameraFocusState(m_node, false);
-            m_camController.SetState(temp);
+            m_camController.SetState(new CameraFocusState(node, false));
             m_active = true;
            
             m_controllerBusy = false;
