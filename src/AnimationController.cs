@@ -37,7 +37,7 @@ public class AnimationController : MonoBehaviour
                 anim.SetTrigger(m_animHash[i]);
 				// Resetting the index variable stops the same trigger from firing every frame.
 				// This works only when m_animationIndex is the variable that holds the cue.
-				DPek.Raconteur.Static.Vars[m_animationIndex] = "idle";
+				Static.Vars[m_animationIndex] = "idle";
             }
         }
     }

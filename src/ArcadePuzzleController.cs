@@ -30,7 +30,7 @@ public class ArcadePuzzleController : Puzzle {
 		m_camController = FindObjectOfType<CameraController>();
 		for (int i = 0; i < m_puzzlePieces.Length; i++) 
 		{
-			m_puzzlePieces[i].GetComponent<ArcadePuzzlePiece>().enabled = true;
+			m_puzzlePieces[i].enabled = true;
 		}
 		m_camController.PlayerController.Locked = true;
 		m_active = true;
@@ -49,8 +49,8 @@ public class ArcadePuzzleController : Puzzle {
 		{
 			for (int i = 0; i < m_puzzlePieces.Length; i++) 
 			{
-				m_puzzlePieces[i].GetComponent<ArcadePuzzlePiece>().DeactivatePiece();
-				m_puzzlePieces[i].GetComponent<ArcadePuzzlePiece>().enabled = false;
+				m_puzzlePieces[i].DeactivatePiece();
+				m_puzzlePieces[i].enabled = false;
 			}
 			StartCoroutine(SolvedPuzzle());
 		}

@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class FountainPuzzleKey : Inspectable
 {
-    public FountainPuzzleKey.KeyHole keyType;
+    public KeyHole keyType;
 
     public enum KeyHole { Triangle, Square, Hexagon, Circle }
 

@@ -7,7 +7,7 @@ public class FountainPuzzleKeyhole : Interactable
 {
     public string emptyText, filledText;
 
-    public FountainPuzzleKeyhole.KeyHole keyHoleType;
+    public KeyHole keyHoleType;
 
     public AudioClip socketSound;
 

@@ -15,7 +15,7 @@ public class HologramAppear : MonoBehaviour {
 		{
 			// Without a controller the keyboard texture is swapped in. Otherwise the material
 			// keeps its own texture.
-			GetComponent<Renderer>().material.SetTexture("_MainTex", KeyboardTex as Texture2D);
+			GetComponent<Renderer>().material.SetTexture("_MainTex", KeyboardTex);
 		}
 
 		StartCoroutine(Appear());

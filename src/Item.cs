@@ -36,6 +36,6 @@ public class Item : MonoBehaviour {
 
         // The icon is looked up by item name, so without a Sprite of that name in Resources
         // m_itemIcon stays null.
-        m_itemIcon = Resources.Load<Sprite>("" + name);
+        m_itemIcon = Resources.Load<Sprite>(name);
 	}
 }

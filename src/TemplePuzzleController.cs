@@ -31,7 +31,7 @@ public class TemplePuzzleController : Puzzle {
 		DPek.Raconteur.Static.Vars[ "luddite2" ] = "on";
 		m_camController = FindObjectOfType<CameraController>();
 		for( int i = 0; i < m_templePieces.Count; i++ ) {
-			m_templePieces[i].GetComponent<TemplePuzzlePiece>().enabled=true;
+			m_templePieces[i].enabled=true;
 			m_templePieces[i].GetComponent<AudioSource>().Play();
 		}
 
@@ -112,7 +112,7 @@ public class TemplePuzzleController : Puzzle {
 		}
 
 		for( int i = 0; i < m_puzzlePieces.Length; i++ ) {
-			m_puzzlePieces[i].GetComponent<TemplePuzzlePiece>().enabled = false;
+			m_puzzlePieces[i].enabled = false;
 		}
 
 	}

@@ -90,7 +90,7 @@ public class TemplePuzzlePiece : MonoBehaviour {
 
 			m_desiredTransform.gameObject.GetComponent<Animation>().Play();
 
-			m_block.gameObject.SetActive( false );
+			m_block.SetActive( false );
 
 			m_solved = true;
 			m_desiredTransform.gameObject.GetComponent<MeshRenderer>().enabled =true;
