@@ -21,7 +21,7 @@ public class CutSceneCamera : MonoBehaviour {
 	public bool envokeLevelLoader;
 	public bool fadeOut;
 	public Color fadeOutColor;
-	public float finishDelay; // time it takes for the screen to fdfade
+	public float finishDelay; // time it takes for the screen to fade
 	Texture2D m_tex;
 	float m_time;
 	bool fading =false;

@@ -59,7 +59,7 @@ public class MainTitleDrop : MonoBehaviour {
 		m_source.clip = m_music;
 		m_source.Play();
 
-		// START THE TIM
+		// START THE TIMER
 		float time = 3f;
 		while (time > 0f) {
 			// time falls from 3 at half of real time, so the fade-in takes about 6 s.

@@ -29,10 +29,6 @@ public class Observable : Interactable
 	private Inventory m_inventory;
 	private Status m_status;
 
-	/// <summary>
-	/// This overrides the base Start without calling it, so the outline materials are never
-	/// initialised for Observables.
-	/// </summary>
 	public override void Start()
 	{
 		base.Start();

@@ -33,7 +33,7 @@ public class PowerlineSwitch : Interactable
 
     public override void Interact(PlayerController pc)
     {
-		// This will happen only the first time the polyline switch is activated
+		// This will happen only the first time the powerline switch is activated
 		if (!m_pressed)
 		{
 			anim.enabled = true;

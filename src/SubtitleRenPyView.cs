@@ -43,7 +43,7 @@ public class SubtitleRenPyView : MonoBehaviour
         //has the game ended
         if (!m_display.Running)
         {
-            //raccount takes some time to end so this ensures that camera will not use the mouse input
+            //Raconteur takes some time to end so this ensures that camera will not use the mouse input
             GameObject.Find("Camera").GetComponent<Interact>().enabled = true;
 
             // Runs every frame once the dialog is no longer running, so the Interact lookup and
