@@ -39,16 +39,16 @@ public class CameraNarrativeState : CameraFocusState
         // "intro_camera" and "intro_anim".
         string namespaceName = m_controller.Script.Title.ToLower();
 
-        string cameraAttempt = namespaceName + "_camera";
-		string anim = namespaceName + "_anim";
-        if (Vars.ContainsKey(cameraAttempt))
+        string cameraKey = namespaceName + "_camera";
+		string animKey = namespaceName + "_anim";
+        if (Vars.ContainsKey(cameraKey))
         {
             // An unknown node name yields null, which the base update treats as no movement.
-            Node = m_nodes.GetNode(Vars[cameraAttempt]);
+            Node = m_nodes.GetNode(Vars[cameraKey]);
         }
-		if (Vars.ContainsKey(anim))
+		if (Vars.ContainsKey(animKey))
 		{
-			string newAnim = Vars[anim];
+			string newAnim = Vars[animKey];
 			// Plays only when the value changes, so the animation is not restarted every frame.
 			if(m_currentAnimation != newAnim)
 			{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// This object will be static because its accessed everywhere
-/// Retrieve the Start() (Raconteur) variable collection and read the values for
+/// Retrieve the Static (Raconteur) variable collection and read the values for
 /// settings concerning fonts and button layout preferences.
 /// Defining the code once here will hopefully eliminate
 /// error later.
